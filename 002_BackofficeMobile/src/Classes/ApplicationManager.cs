@@ -1,8 +1,6 @@
-using Backoffice_Mobile.BLL.APIs.Login;
 using Backoffice_Mobile.BLL.Extensions;
 using Backoffice_Mobile.BLL.Factory;
 using Backoffice_Mobile.BLL.Generices;
-using Backoffice_Mobile.BLL.HelperClasses;
 using Backoffice_Mobile.BLL.Results;
 using Backoffice_Mobile.BLL.Util;
 using Backoffice_Mobile.Items;
@@ -21,7 +19,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static Backoffice_Mobile.DashboardPage;
 
 namespace Backoffice_Mobile.Classes
 {
@@ -207,7 +204,8 @@ namespace Backoffice_Mobile.Classes
             {
                 // The random query value changes the URL each call, so caches are unlikely to
                 // return a stale list.
-                var response = await client.GetAsync(new Uri("https://brokers.example/serials/mobilecompanies.json?rnd=" + random.Next(100000000)));
+                // BACKOFFICE_BROKERS_URL points a run at another broker list, such as a local one.
+                var response = await client.GetAsync(new Uri((Environment.GetEnvironmentVariable("BACKOFFICE_BROKERS_URL") ?? "https://brokers.example/serials/mobilecompanies.json") + "?rnd=" + random.Next(100000000)));
 
                 if (response.IsSuccessStatusCode)
                 {
@@ -237,7 +235,7 @@ namespace Backoffice_Mobile.Classes
 
         #region Displaying Alert Messages..
 
-        internal static void ShowAlert(string title, string message, string cancel, string accept = "")
+        internal static void ShowAlert(string title, string message, string cancel = "OK", string accept = "")
         {
             try
             {
@@ -267,7 +265,7 @@ namespace Backoffice_Mobile.Classes
         /// client names; dealer and department names never are. With no policy loaded, names are
         /// shown.
         /// </summary>
-        internal static string GetUserNodeName(long userId, bool withType, bool withDemoLocked)
+        internal static string GetUserNodeName(long userId, bool withType = false, bool withDemoLocked = false)
         {
             try
             {
@@ -1147,7 +1145,7 @@ namespace Backoffice_Mobile.Classes
         }
 
         #region Format System Date Time...
-        public static string FormatSystemDateTime(DateTime vDate, Enums.DateTimeFormat_Enum DateFormat, Enums.Format_Enum formatType, bool withMs = false, bool forceWithMs = false)
+        public static string FormatSystemDateTime(DateTime vDate, Enums.DateTimeFormat_Enum DateFormat, Enums.Format_Enum formatType = Enums.Format_Enum.FromServer, bool withMs = false, bool forceWithMs = false)
         {
             try
             {
@@ -1319,7 +1317,7 @@ namespace Backoffice_Mobile.Classes
         /// When isAmount is set and a user is logged in, the user's amount scale replaces decimals.
         /// Rounding is banker's rounding (to even): Round(2.345m, 2) gives 2.34.
         /// </summary>
-        public static decimal MathRound(decimal d, int decimals, bool isAmount = false)
+        public static decimal MathRound(decimal d, int decimals = 2, bool isAmount = false)
         {
             try
             {
@@ -1620,7 +1618,7 @@ namespace Backoffice_Mobile.Classes
             return false;
         }
 
-        public static decimal FormatCustomDigits(decimal Amount, int numberOfDecimals)
+        public static decimal FormatCustomDigits(decimal Amount, int numberOfDecimals = 2)
         {
             try
             {

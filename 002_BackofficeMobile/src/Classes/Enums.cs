@@ -3,8 +3,9 @@ using System.ComponentModel;
 namespace Backoffice_Mobile.Classes
 {
     /// <summary>
-    /// Every enum starts at 1, so default(T), which is 0, matches no named member. Values are set
-    /// explicitly, so reordering members keeps the numbers, but renumbering changes them.
+    /// Every enum starts at 1, so default(T), which is 0, matches no named member, except the
+    /// members that stand for "all" or "none", which are 0. Values are set explicitly, so
+    /// reordering members keeps the numbers, but renumbering changes them.
     /// </summary>
     public static class Enums
     {
@@ -13,6 +14,12 @@ namespace Backoffice_Mobile.Classes
         /// </summary>
         public enum CommissionType_Enum
         {
+            /// <summary>
+            /// A commission whose type could not be obtained; Nothing and NoCommission name it too.
+            /// </summary>
+            None = 0,
+            Nothing = 0,
+            NoCommission = 0,
             [Description("Fixed")]
             Fixed = 1,
             [Description("Percentage")]
@@ -88,6 +95,11 @@ namespace Backoffice_Mobile.Classes
 
         public enum NewPosition_Enum
         {
+            /// <summary>
+            /// The "ALL" filter entry, under either name.
+            /// </summary>
+            Both = 0,
+            ALLTypes = 0,
             [Description("Buy")]
             Buy = 1,
             [Description("Sell")]
@@ -99,6 +111,7 @@ namespace Backoffice_Mobile.Classes
         /// </summary>
         public enum OrderType_Enum
         {
+            All = 0,
             [Description("Buy Limit")]
             BuyLimit = 1,
             [Description("Buy Stop")]
@@ -152,6 +165,25 @@ namespace Backoffice_Mobile.Classes
             /// </summary>
             [Description("Custom Period")]
             SpeceifecPeriod = 9,
+        }
+
+        public enum OffsetType_Enum
+        {
+            PERCENTAGE = 1
+        }
+
+        public enum SpreadType_Enum
+        {
+            PERCENTAGE = 1
+        }
+
+        /// <summary>
+        /// The side a policy belongs to, as the policy URLs take it.
+        /// </summary>
+        public enum PolicyPlatformIdentifier_Enum
+        {
+            Client = 1,
+            Dealer = 2
         }
 
         /// <summary>
@@ -333,6 +365,7 @@ namespace Backoffice_Mobile.Classes
         /// </summary>
         public enum TrxLogAction_Enum
         {
+            ALL = 0,
             [Description("New")]
             _New = 1,
             [Description("Update")]
@@ -347,6 +380,7 @@ namespace Backoffice_Mobile.Classes
         /// </summary>
         public enum TrxLogTransTypes_Enum
         {
+            ALL = 0,
             [Description("New")]
             _New = 1,
             [Description("Close")]

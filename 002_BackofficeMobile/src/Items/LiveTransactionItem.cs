@@ -3,9 +3,8 @@ using System;
 using Backoffice_Mobile.ViewsModels;
 using Backoffice_Mobile.BLL.Results;
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 
-using Backoffice_Mobile.ContentParser;
 using Xamarin.Forms;
 
 namespace Backoffice_Mobile.Items

@@ -1,7 +1,7 @@
 using System;
 using Backoffice_Mobile.BLL.Results;
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using Backoffice_Mobile.ViewsModels;
 using Xamarin.Forms;
 

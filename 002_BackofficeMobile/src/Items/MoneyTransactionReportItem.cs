@@ -1,5 +1,5 @@
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using Backoffice_Mobile.ViewsModels;
 using System;
 
@@ -24,7 +24,7 @@ namespace Backoffice_Mobile.Items {
                     // their initial value of one and Username and Account keep "NoPrivNode".
                     if(ApplicationManager.appUser != null && ApplicationManager.Users != null && ApplicationManager.Users.ContainsKey(_userId)) {
                         Username = ApplicationManager.Users[_userId].GetUsername();
-                        Account = ApplicationManager.GetUserNodeName(_userId, displayNodeType: true);
+                        Account = ApplicationManager.GetUserNodeName(_userId, withType: true);
                         // The first matching policy flag decides which two percentage levels
                         // apply, so the order of these checks matters. Levels are stored as whole
                         // percents, hence the division by 100.

@@ -3,7 +3,7 @@
 using System;
 using Backoffice_Mobile.BLL.Results;
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using Backoffice_Mobile.ViewsModels;
 
 #endregion

@@ -3,7 +3,7 @@ using Backoffice_Mobile.BLL.Reflections;
 using Backoffice_Mobile.BLL.Results;
 using Backoffice_Mobile.BLL.Util;
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using StackExchange.Redis;
 using System;
 using System.Collections.Generic;

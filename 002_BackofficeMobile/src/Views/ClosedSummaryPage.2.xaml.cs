@@ -1,14 +1,12 @@
 using System;
 using System.Linq;
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Dialogs;
 using Backoffice_Mobile.Items;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Backoffice_Mobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ClosedSummaryPage : ContentPage
     {
 

@@ -3,7 +3,7 @@ using System.Linq;
 using Backoffice_Mobile.Items;
 using Backoffice_Mobile.ViewModels;
 using Xamarin.Forms;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 
 namespace Backoffice_Mobile.Views
 {

@@ -1,10 +1,4 @@
-using Backoffice.Models;
 using Backoffice_Mobile.Converters;
-using Backoffice_Mobile.Models;
-using Backoffice_Mobile.Services;
-using Backoffice_Mobile.ViewModels;
-using Backoffice_Mobile.Views;
-using System.Collections.Generic;
 using Xamarin.Forms;
 
 namespace Backoffice_Mobile.Views
@@ -13,11 +7,6 @@ namespace Backoffice_Mobile.Views
     {
         private SearchBar iOsSearchBar;
         private ListView ClosedSummaryListView;
-
-        public ClosedSummaryPage()
-        {
-            InitializeComponent();
-        }
 
         private void InitializeComponent()
         {
@@ -29,7 +18,7 @@ namespace Backoffice_Mobile.Views
                 { "ShowrtPnLConverter", showrtPnLConverter }
             };
 
-            SetBinding(TitleProperty, "Title");
+            this.SetBinding(TitleProperty, "Title");
             SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
             SetDynamicResource(BackgroundColorProperty, "BackgroundColor");
 
@@ -160,21 +149,6 @@ namespace Backoffice_Mobile.Views
                 Orientation = StackOrientation.Horizontal,
                 Children = { left, right }
             };
-        }
-
-        private void ListView_ItemTapped(object sender, ItemTappedEventArgs e)
-        {
-            // Items can arrive as either a keyed script entry or a sub-port model; the keyed entry
-            // is unwrapped to its Value before navigation. Any other item type is ignored, and the
-            // cast to ClosedSummaryPageModel assumes that binding context.
-            if (e.Item is KeyValuePair<string, ValuesByScriptModel>)
-            {
-                ((ClosedSummaryPageModel)BindingContext).NavigateToClosedLogPageCommand.Execute(((KeyValuePair<string, ValuesByScriptModel>)e.Item).Value);
-            }
-            else if (e.Item is ValuesBySubPortModel)
-            {
-                ((ClosedSummaryPageModel)BindingContext).NavigateToClosedLogPageCommand.Execute((ValuesBySubPortModel)e.Item);
-            }
         }
     }
 }

@@ -1,5 +1,4 @@
 using Backoffice_Mobile.Helpers;
-using Backoffice_Mobile.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -12,6 +11,7 @@ namespace Backoffice_Mobile.Views
         public LoginPage()
         {
             InitializeComponent();
+            App.SignInStackLayout = SignInStackLayout;
         }
         #endregion
 

@@ -1,5 +1,4 @@
 using dotMorten.Xamarin.Forms;
-using Backoffice_Mobile.ViewModels;
 using Backoffice_Mobile.Classes;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -51,6 +50,15 @@ namespace Backoffice_Mobile.Views
         private void ScriptAutoSuggestBox_QuerySubmitted(object sender, AutoSuggestBoxQuerySubmittedEventArgs e)
         {
             ApplicationManager.viewModelLocator.ManualPositionViewModel.ScriptAutoSuggestBox_QuerySubmitted((AutoSuggestBox)sender, e);
+        }
+
+        /// <summary>
+        /// The script preselected, as the "MWScriptId" query of the route names it; kept by the view model.
+        /// </summary>
+        public long MWScriptId
+        {
+            get => ApplicationManager.viewModelLocator.ManualPositionViewModel.MWScriptId;
+            set => ApplicationManager.viewModelLocator.ManualPositionViewModel.MWScriptId = value;
         }
     }
 }

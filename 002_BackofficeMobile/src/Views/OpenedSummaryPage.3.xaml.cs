@@ -7,16 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace Backoffice_Mobile.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OpenedSummaryPage : ContentPage
     {
-        private void __InitComponentRuntime ()
-		{
-			global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml (this, typeof(global::Backoffice_Mobile.Views.OpenedSummaryPage));
-			iOsSearchBar = this.FindByName<global::Xamarin.Forms.SearchBar> ("iOsSearchBar");
-			OpenedSummaryListView = this.FindByName<global::Xamarin.Forms.ListView> ("OpenedSummaryListView");
-		}
-
         // SearchHanlder just provide some basic properties like Query, SearchBoxVisibility, ClearButton...
         public class CustomeSearchHandler : SearchHandler
         {

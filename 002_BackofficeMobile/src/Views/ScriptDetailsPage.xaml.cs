@@ -15,5 +15,14 @@ namespace Backoffice_Mobile.Views
             // script state.
             BindingContext = Classes.ApplicationManager.viewModelLocator.ScriptDetailsViewModel;
         }
+
+        /// <summary>
+        /// The script shown, as the "MWScriptId" query of the route names it; kept by the view model.
+        /// </summary>
+        public long MWScriptId
+        {
+            get => Classes.ApplicationManager.viewModelLocator.ScriptDetailsViewModel.MWScriptId;
+            set => Classes.ApplicationManager.viewModelLocator.ScriptDetailsViewModel.MWScriptId = value;
+        }
     }
 }

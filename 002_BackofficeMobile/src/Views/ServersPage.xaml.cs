@@ -1,5 +1,4 @@
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

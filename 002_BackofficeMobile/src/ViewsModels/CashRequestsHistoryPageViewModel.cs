@@ -6,7 +6,7 @@ using System.Windows.Input;
 using Backoffice_Mobile.Items;
 using System.ComponentModel;
 using System.Linq;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using Backoffice_Mobile.Utilities;
 
 namespace Backoffice_Mobile.ViewsModels

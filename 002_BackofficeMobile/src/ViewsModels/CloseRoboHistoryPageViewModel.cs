@@ -1,6 +1,6 @@
 using Backoffice_Mobile.BLL.Results;
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using Backoffice_Mobile.Items;
 using Backoffice_Mobile.ToastMessage;
 using dotMorten.Xamarin.Forms;

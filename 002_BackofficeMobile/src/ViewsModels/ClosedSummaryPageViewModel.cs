@@ -1,7 +1,7 @@
 using Backoffice_Mobile.BLL.Results;
 using Backoffice_Mobile.BLL.Util;
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using Backoffice_Mobile.Items;
 using System;
 using System.Collections.Concurrent;
@@ -127,7 +127,7 @@ namespace Backoffice_Mobile.ViewsModels
 
         }
 
-        public void AddUpdateClosedSummaryRecord(long userID, NewPosition_Enum posType, long currencyID, decimal closeAmount, decimal openprice, decimal closeprice, decimal refcloseprice, TrxLogAction_Enum TrxType, bool Firsttime)
+        public void AddUpdateClosedSummaryRecord(long userID, NewPosition_Enum posType, long currencyID, decimal closeAmount, decimal openprice, decimal closeprice, decimal refcloseprice, TrxLogAction_Enum TrxType, bool Firsttime = false)
         {
             try
             {

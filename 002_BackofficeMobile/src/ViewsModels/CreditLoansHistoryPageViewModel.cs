@@ -7,7 +7,7 @@ using Backoffice_Mobile.Items;
 using System.ComponentModel;
 using System.Linq;
 using Backoffice_Mobile.Utilities;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 
 namespace Backoffice_Mobile.ViewsModels
 {

@@ -2,7 +2,7 @@ using System.Collections.Concurrent;
 using Backoffice_Mobile.BLL.Results;
 using Backoffice_Mobile.BLL.Util;
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using Backoffice_Mobile.Items;
 using Xamarin.Forms;
 

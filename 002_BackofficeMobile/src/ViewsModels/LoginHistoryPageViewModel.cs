@@ -1,4 +1,3 @@
-using Backoffice_Mobile.BLL.DAL;
 using Backoffice_Mobile.BLL.Results;
 using Backoffice_Mobile.Classes;
 using Backoffice_Mobile.Items;

@@ -1,7 +1,6 @@
 using Backoffice_Mobile.BLL.Extensions;
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.Enums;
-using Backoffice_Mobile.Models;
+using static Backoffice_Mobile.Classes.Enums;
 using Backoffice_Mobile.ToastMessage;
 using Backoffice_Mobile.ViewsModels;
 using Backoffice_Mobile.Views;

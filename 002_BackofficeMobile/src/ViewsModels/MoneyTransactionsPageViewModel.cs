@@ -8,7 +8,7 @@ namespace Backoffice_Mobile.ViewsModels
     using Backoffice_Mobile.BLL.Models;
     using Backoffice_Mobile.BLL.Results;
     using Backoffice_Mobile.Classes;
-    using Backoffice_Mobile.Classes.Enums;
+    using static Backoffice_Mobile.Classes.Enums;
     using Backoffice_Mobile.ToastMessage;
     using dotMorten.Xamarin.Forms;
     using Xamarin.Forms;

@@ -1,5 +1,5 @@
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using Backoffice_Mobile.Items;
 using Backoffice_Mobile.ToastMessage;
 using dotMorten.Xamarin.Forms;
@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Web.Services;
 using System.Windows.Input;
 using Xamarin.Forms;
 

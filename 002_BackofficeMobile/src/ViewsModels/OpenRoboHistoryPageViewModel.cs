@@ -1,7 +1,7 @@
 using Backoffice_Mobile.BLL.Generices;
 using Backoffice_Mobile.BLL.Results;
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using Backoffice_Mobile.Items;
 using Backoffice_Mobile.Views;
 using dotMorten.Xamarin.Forms;
@@ -295,7 +295,7 @@ namespace Backoffice_Mobile.ViewsModels
                             // filtering. If IgnoreSamePrice removed every row, the user sees the
                             // toast instead.
                             if (Data.Count() > 0)
-                                await Shell.Current.GoToAsync(nameof(OpenRoboHistoryResultPage));
+                                await Shell.Current.GoToAsync(nameof(Views.ReportsViews.ResultsViews.OpenRoboHistoryResultPage));
                             else
                                 DependencyService.Get<ToastMessage.IMessage>().LongAlert("No data to display");
                         }

@@ -6,7 +6,7 @@ using System.Windows.Input;
 using Backoffice_Mobile.BLL.Results;
 using Backoffice_Mobile.BLL.Util;
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using Backoffice_Mobile.Items;
 using Xamarin.Forms;
 
@@ -128,7 +128,7 @@ namespace Backoffice_Mobile.ViewsModels
                                                Decimal openAmount,
                                                Decimal openprice,
                                                TrxLogAction_Enum TrxType
-                                               ,Boolean FirstTime)
+                                               ,Boolean FirstTime = false)
         {
             try
             {

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Backoffice_Mobile.BLL.Results;
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using Backoffice_Mobile.Items;
 using dotMorten.Xamarin.Forms;
 using Xamarin.Forms;
@@ -344,7 +344,7 @@ namespace Backoffice_Mobile.ViewsModels
                             {
                                 // The results page is opened only after Data is filled.
                                 await Shell.Current.GoToAsync(
-                                    nameof(Views.Reports.PendingOrdersHistoryResultPage));
+                                    nameof(Views.ReportsViews.ResultsViews.PendingOrdersHistoryResultPage));
                             }
                             else
                             {

@@ -4,11 +4,9 @@ using System.Linq;
 using Xamarin.Forms;
 using Backoffice_Mobile.BLL.Results;
 using Backoffice_Mobile.BLL.Reflections;
-using Backoffice_Mobile.Pages.SubPages;
 using Backoffice_Mobile.Classes;
 using Backoffice_Mobile.BLL.Extensions;
-using Backoffice_Mobile.Pages;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using Backoffice_Mobile.Items;
 using System;
 

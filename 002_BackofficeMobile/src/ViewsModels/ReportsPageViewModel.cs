@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using Backoffice_Mobile.Classes;
 using Backoffice_Mobile.BLL.Results;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using Xamarin.Forms;
 
 namespace Backoffice_Mobile.ViewsModels

@@ -2,7 +2,6 @@ using Backoffice_Mobile.BLL.Generices;
 using Backoffice_Mobile.BLL.Results;
 using Backoffice_Mobile.Classes;
 using Backoffice_Mobile.Items;
-using Backoffice_Mobile.Resources.Values;
 using Backoffice_Mobile.ToastMessage;
 using dotMorten.Xamarin.Forms;
 using System;
@@ -175,7 +174,7 @@ namespace Backoffice_Mobile.ViewsModels
 							// throws and the catch shows the generic error.
 							if (Data.Count() > 0)
 							{
-								await Shell.Current.GoToAsync(nameof(Backoffice_Mobile.UsersDetailsHistoryResultPage));
+								await Shell.Current.GoToAsync(nameof(Views.ReportsViews.ResultsViews.UsersDetailsHistoryResultPage));
 							}
 							else
 							{

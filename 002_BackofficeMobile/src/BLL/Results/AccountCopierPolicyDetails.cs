@@ -1,5 +1,5 @@
 using System;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using Newtonsoft.Json;
 
 namespace Backoffice_Mobile.BLL.Results

@@ -1,5 +1,5 @@
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using System;
 using Newtonsoft.Json;
 

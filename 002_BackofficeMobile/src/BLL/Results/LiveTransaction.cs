@@ -1,5 +1,5 @@
 using Backoffice_Mobile.BLL.Generices;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using Newtonsoft.Json;
 using System;
 

@@ -1,4 +1,3 @@
-using Backoffice_Mobile.Classes.JSON;
 using Newtonsoft.Json;
 using System;
 

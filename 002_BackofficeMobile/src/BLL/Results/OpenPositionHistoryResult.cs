@@ -1,5 +1,4 @@
-using Backoffice_Mobile.Classes.Enums;
-using Backoffice_Mobile.Classes.JSON;
+using static Backoffice_Mobile.Classes.Enums;
 using Newtonsoft.Json;
 using System;
 

@@ -1,6 +1,5 @@
 using Backoffice_Mobile.BLL.Generices;
-using Backoffice_Mobile.Classes.Enums;
-using Backoffice_Mobile.Classes.JSON;
+using static Backoffice_Mobile.Classes.Enums;
 using Newtonsoft.Json;
 using System;
 

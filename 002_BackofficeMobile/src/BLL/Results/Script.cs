@@ -1,7 +1,6 @@
 using Backoffice_Mobile.BLL.Generices;
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.Enums;
-using Backoffice_Mobile.Classes.JSON;
+using static Backoffice_Mobile.Classes.Enums;
 using Newtonsoft.Json;
 using System;
 using System.ComponentModel;

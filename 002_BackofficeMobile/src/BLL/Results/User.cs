@@ -1,6 +1,5 @@
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.Enums;
-using Backoffice_Mobile.Classes.Models;
+using static Backoffice_Mobile.Classes.Enums;
 using Newtonsoft.Json;
 using System;
 

@@ -3,7 +3,7 @@ using Backoffice_Mobile.BLL.Models;
 using Backoffice_Mobile.BLL.Results;
 using Backoffice_Mobile.BLL.Services.Interfaces;
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,5 @@
 using System;
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.RestClient;
-using Backoffice_Mobile.Gestures;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,6 +1,4 @@
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Models;
-using Backoffice_Mobile.ViewModels;
 using dotMorten.Xamarin.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -4,7 +4,7 @@ using Backoffice_Mobile.BLL.Results;
 using Backoffice_Mobile.BLL.Results.Polices;
 using Backoffice_Mobile.BLL.Util;
 using Backoffice_Mobile.Classes;
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 using Backoffice_Mobile.Items.Policies;
 using System;
 using System.Collections.Concurrent;

@@ -1,4 +1,4 @@
-using Backoffice_Mobile.Classes.Enums;
+using static Backoffice_Mobile.Classes.Enums;
 
 namespace Backoffice_Mobile.Items.Policies.ClientScriptPolicyItems
 {

@@ -4,6 +4,7 @@ using Backoffice_Mobile.Classes;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
+using ListView = Xamarin.Forms.ListView;
 
 namespace Backoffice_Mobile.Views.ReportsViews.ResultsViews
 {

@@ -3,9 +3,6 @@ using System.Linq;
 
 using Backoffice_Mobile.Classes;
 using Backoffice_Mobile.Items;
-using Backoffice_Mobile.Models;
-using Backoffice_Mobile.Models.EventArguments;
-using Backoffice_Mobile.ViewModels;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
