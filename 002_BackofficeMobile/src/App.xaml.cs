@@ -38,8 +38,9 @@ namespace Backoffice_Mobile
         {
             await ApplicationManager.LoadBrokers();
             ApplicationManager.InitializeSelectedBroker("");
-            MainPage = new AppShell();
-            await Shell.Current.GoToAsync("//LoginPage");
+            var shell = new AppShell();
+            await shell.GoToAsync("//LoginPage");
+            MainPage = shell;
         }
     }
 }
