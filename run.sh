@@ -22,7 +22,7 @@ started+=($!)
 for _ in $(seq 60); do curl -sf "$BACKOFFICE_BROKERS_URL" >/dev/null && break; sleep 0.5; done
 
 if [ "$1" = test ]; then
-    dotnet test Backoffice_Mobile.sln --no-build -nologo
+    dotnet test Backoffice_Mobile.sln --no-build -nologo --logger "console;verbosity=detailed"
 else
     dotnet 001_BackofficeMobileDroid/bin/Debug/net10.0/Backoffice_Mobile.Droid.dll
 fi

@@ -82,6 +82,10 @@ namespace Backoffice_Mobile.Tests
         public static LoginPageViewModel LoginPage()
         {
             _ = App;
+            if (Shell.Current.Navigation.NavigationStack.Count > 1)
+            {
+                Ui(() => Shell.Current.Navigation.PopToRootAsync());
+            }
             if (ApplicationManager.appUser != null)
             {
                 Menu("Logout");

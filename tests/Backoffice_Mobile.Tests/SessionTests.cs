@@ -38,6 +38,8 @@ namespace Backoffice_Mobile.Tests
         public void Login_refusals_say_why_and_leave_nobody_signed_in()
         {
             var login = Head.LoginPage();
+            login.Username = "";
+            login.Password = "";
             Head.Ui(() => login.LoginCommand.Execute(null));
             Assert.Equal("Login: Please fill all fields", Head.LastAlert);
 

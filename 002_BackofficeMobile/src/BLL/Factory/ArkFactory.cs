@@ -707,6 +707,7 @@ namespace Backoffice_Mobile.BLL.Factory
                     if (ApplicationManager.Scripts.ContainsKey(affectedId) && !ApplicationManager.Scripts.ContainsKey(_ref.Id))
                     {
                         ApplicationManager.AddScriptToDictionary(_ref, _ref.CopiedCurrencyId);
+                        ApplicationManager.viewModelLocator.QuotesViewModel.NewScript(_ref);
                     }
                     else if (ApplicationManager.Scripts.ContainsKey(affectedId))
                     {
