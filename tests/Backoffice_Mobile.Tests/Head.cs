@@ -139,6 +139,16 @@ namespace Backoffice_Mobile.Tests
             });
         }
 
+        /// <summary>
+        /// A control of the page shown, by its x:Name.
+        /// </summary>
+        public static T Find<T>(string name) where T : Element => Page.FindByName<T>(name);
+
+        /// <summary>
+        /// The first control of a type on the page shown.
+        /// </summary>
+        public static T First<T>() where T : Element => Page.Descendants().OfType<T>().First();
+
         public static string LastAlert => HeadlessPlatform.Alerts.LastOrDefault() is AlertArguments alert ? alert.Title + ": " + alert.Message : null;
 
         /// <summary>

@@ -53,6 +53,8 @@ namespace Backoffice_Mobile.Tests
         [Fact]
         public void Dates_shift_between_app_and_server_time_except_the_open_ends()
         {
+            var broker = ApplicationManager.SelectedBroker;
+            var user = ApplicationManager.appUser;
             ApplicationManager.SelectedBroker = new Broker();
             ApplicationManager.appUser = new AppUser { GmtOffset = 3, ServerGmtOffset = 2 };
             try
@@ -67,9 +69,11 @@ namespace Backoffice_Mobile.Tests
             }
             finally
             {
+                ApplicationManager.SelectedBroker = broker;
                 ApplicationManager.appUser = null;
             }
             Assert.Equal("", ApplicationManager.FormatSystemDateTime(DateTime.Now, DateTimeFormat_Enum.DateTime, Format_Enum.ToServer));
+            ApplicationManager.appUser = user;
         }
     }
 }
