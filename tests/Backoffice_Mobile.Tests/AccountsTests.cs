@@ -1,0 +1,123 @@
+using System.Collections;
+using System.Linq;
+using Backoffice_Mobile.Classes;
+using Backoffice_Mobile.Items;
+using Backoffice_Mobile.Views;
+using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.StandIn;
+using Xunit;
+
+namespace Backoffice_Mobile.Tests
+{
+    /// <summary>
+    /// J10 accounts and J13 live users, with the user, session and policy reflections.
+    /// </summary>
+    public class AccountsTests
+    {
+        static ViewModelLocator Vm => ApplicationManager.viewModelLocator;
+
+        static void Send(int token, long affectedId, object data = null) => Head.Publish("dealers_reflection", new { functionToken = token, affectedId, data });
+
+        static AccountsPage Accounts()
+        {
+            Head.Menu("Accounts");
+            return (AccountsPage)(Head.Page as AccountsPage ?? Head.Page.Parent);
+        }
+
+        [Fact]
+        public void Accounts_show_both_trees_and_one_search_filters_each_tab()
+        {
+            Head.LogIn();
+            var page = Accounts();
+            var clients = page.FindByName<ListView>("ClientsListView");
+            var dealers = page.FindByName<ListView>("DealersListView");
+            Assert.Contains(Vm.AccountsViewModel.ClientsDictionary.Values, u => u.Id == 120 && u.DisplayText.Contains(ApplicationManager.Users[120].FirstName));
+            Assert.All(Vm.AccountsViewModel.DealersDictionary.Values, u => Assert.True(u.UserType == Enums.UsersTypes_Enum.Dealer || u.UserType == Enums.UsersTypes_Enum.Department));
+
+            var search = Shell.GetSearchHandler(page);
+            Head.Ui(() => { search.Query = ""; search.Query = "b"; search.Query = "branch"; });
+
+            Assert.Equal(new long[] { 111, 112 }, ((IEnumerable)clients.ItemsSource).Cast<UserItem>().Select(u => u.Id).OrderBy(x => x));
+            Assert.Empty((IEnumerable)dealers.ItemsSource);
+        }
+
+        [Fact]
+        public void User_reflections_create_update_transfer_and_delete_accounts()
+        {
+            Head.LogIn();
+            var clients = Vm.AccountsViewModel.ClientsDictionary;
+
+            Send(1, 111, new { id = 130, parentId = 111, userType = 1, firstName = "Nina", lastName = "New", accountId = 130 });
+            Assert.True(Head.WaitFor(() => clients.ContainsKey(130) && clients[130].DisplayText.Contains("Nina New")));
+            Send(3, 130, new { id = 130, userType = 1, firstName = "Nora" });
+            Assert.True(Head.WaitFor(() => clients[130].DisplayText.Contains("Nora New")));
+            Send(18, 130, new { newParentId = 112 });
+            Assert.True(Head.WaitFor(() => ApplicationManager.Users[130].ParentId == 112));
+            Send(5, 130);
+            Assert.True(Head.WaitFor(() => !clients.ContainsKey(130) && !ApplicationManager.Users.ContainsKey(130)));
+
+            // Moved under a parent outside the tree: the office and its clients leave it.
+            Send(18, 112, new { newParentId = 9999 });
+            Assert.True(Head.WaitFor(() => !clients.ContainsKey(112) && !clients.ContainsKey(122)));
+        }
+
+        [Fact]
+        public void A_change_of_the_dealers_own_policy_masks_names_and_reapplies_the_menus()
+        {
+            Head.LogIn();
+            Assert.True(Head.WaitFor(() => ApplicationManager.appUser.DealerGenericPoliciesDicc.ContainsKey(ApplicationManager.appUser.DealerGenericPolicy.Id)));
+            var policy = JObject.FromObject(ApplicationManager.appUser.DealerGenericPolicy);
+            policy["canSeeClientNames"] = false;
+            policy["canSeeOnlineSessionScreen"] = false;
+
+            Send(29, ApplicationManager.appUser.DealerGenericPolicy.Id, policy);
+
+            Assert.True(Head.WaitFor(() => !Vm.AppShellViewModel.LiveUsersVisibility));
+            Assert.EndsWith($": {ApplicationManager.Stars} {ApplicationManager.Stars}", Vm.AccountsViewModel.ClientsDictionary[120].DisplayText);
+            Assert.DoesNotContain(Shell.Current.Items, i => i.Title == "Live Users" && i.IsVisible);
+        }
+
+        [Fact]
+        public void Notes_liquidations_and_the_amount_scale_reach_the_dealer()
+        {
+            Head.LogIn();
+            var me = ApplicationManager.appUser.Id;
+
+            Send(34, 102, new { noteSubject = "Not for me", noteBody = "-" });
+            Send(34, me, new { noteSubject = "Desk", noteBody = "Close early today" });
+            Assert.True(Head.WaitFor(() => HeadlessPlatform.Alerts.Any(a => a.Title == "Desk" && a.Message == "Close early today")));
+            Assert.DoesNotContain(HeadlessPlatform.Alerts, a => a.Title == "Not for me");
+
+            Send(59, 120, new { userId = 120, userLiquidationPoint = 45.5m });
+            Assert.True(Head.WaitFor(() => HeadlessPlatform.Alerts.Any(a => a.Title == "User Liquidated" && a.Message.EndsWith("has been liquidated at point (45.5)"))));
+
+            Send(63, 0, new { key = "amountscalevalue", value = "4" });
+            Assert.True(Head.WaitFor(() => ApplicationManager.appUser.AmountScaleValue == 4));
+        }
+
+        [Fact]
+        public void Live_users_follow_logins_logouts_and_disconnects_and_expand_on_tap()
+        {
+            Head.LogIn();
+            Head.Menu("Live Users");
+            var live = Vm.LiveUsersViewModel.LiveUsersDictionary;
+
+            Send(7, 122, new { userId = 122, redisKey = "s-122", ipAddress = "10.1.1.1", deviceType = "web" });
+            Send(7, 123, new { userId = 123, redisKey = "s-123", ipAddress = "10.1.1.2", deviceType = "web" });
+            Send(7, 999, new { userId = 999, redisKey = "s-999", ipAddress = "10.1.1.3", deviceType = "web" });
+            Assert.True(Head.WaitFor(() => live.Any(u => u.RedisKey == "s-122") && live.Any(u => u.RedisKey == "s-123")));
+            Send(7, 122, new { userId = 122, redisKey = "s-122", ipAddress = "10.9.9.9", deviceType = "web" });
+            Assert.True(Head.WaitFor(() => live.Single(u => u.RedisKey == "s-122").IpAddress == "10.9.9.9"));
+            Assert.DoesNotContain(live, u => u.RedisKey == "s-999");
+
+            var list = Head.Find<ListView>("LiveUsersListView");
+            Head.Ui(() => list.NotifyRowTapped(0, null));
+            Assert.True(((IEnumerable)list.ItemsSource).Cast<LiveUserItem>().First().IsExpanded);
+
+            Send(9, 122, new { redisKey = "s-122" });
+            Send(14, 123, new { redisKey = "s-123" });
+            Assert.True(Head.WaitFor(() => !live.Any(u => u.RedisKey == "s-122" || u.RedisKey == "s-123")));
+        }
+    }
+}
