@@ -14,6 +14,8 @@ namespace Backoffice_Mobile.Views.ReportsViews.ResultsViews
         public NetCloseHistoryResultPage()
         {
             InitializeComponent();
+            // The rows are drawn by the template built in code.
+            NetCloseHistoryReportListView.ItemTemplate = new DataTemplate(LoadDataTemplate);
             // Binds the live Values collection of NetData, so the list shows whatever that
             // collection holds when the ListView reads it.
             NetCloseHistoryReportListView.ItemsSource = ApplicationManager.viewModelLocator.CloseHistoryViewModel.NetData.Values;

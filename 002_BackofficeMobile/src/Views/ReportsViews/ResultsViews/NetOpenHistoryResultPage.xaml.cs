@@ -11,6 +11,8 @@ namespace Backoffice_Mobile.Views.ReportsViews.ResultsViews
         public NetOpenHistoryResultPage()
         {
             InitializeComponent();
+            // The rows are drawn by the template built in code.
+            NetOpenHistoryReportListView.ItemTemplate = LoadDataTemplate();
 
             // The title count is read once here, so it goes stale if NetData changes after the
             // page is built.
