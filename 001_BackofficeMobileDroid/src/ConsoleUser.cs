@@ -26,21 +26,22 @@ namespace Backoffice_Mobile.Droid
                 return;
             }
             var rest = words.Length > 1 ? words[1] : "";
+            var one = rest.Trim('"');
             try
             {
                 switch (words[0].ToLowerInvariant())
                 {
                     case "show": HeadlessPlatform.Invoke(Show); break;
                     case "type": HeadlessPlatform.Invoke(() => Type(Split(rest).Item1, Split(rest).Item2)); break;
-                    case "tap": HeadlessPlatform.Invoke(() => Tap(rest)); break;
+                    case "tap": HeadlessPlatform.Invoke(() => Tap(one)); break;
                     case "pick": HeadlessPlatform.Invoke(() => Pick(Split(rest).Item1, Split(rest).Item2)); break;
                     case "item": HeadlessPlatform.Invoke(() => TapItem(Split(rest).Item1, int.Parse(Split(rest).Item2))); break;
-                    case "search": HeadlessPlatform.Invoke(() => Search(rest)); break;
+                    case "search": HeadlessPlatform.Invoke(() => Search(one)); break;
                     case "go": HeadlessPlatform.Invoke(() => Shell.Current.GoToAsync(rest)); break;
-                    case "menu": HeadlessPlatform.Invoke(() => Menu(rest)); break;
+                    case "menu": HeadlessPlatform.Invoke(() => Menu(one)); break;
                     case "yes": HeadlessPlatform.AlertAnswers.Enqueue(true); break;
                     case "no": HeadlessPlatform.AlertAnswers.Enqueue(false); break;
-                    case "answer": HeadlessPlatform.ActionSheetAnswers.Enqueue(rest); break;
+                    case "answer": HeadlessPlatform.ActionSheetAnswers.Enqueue(one); break;
                     case "network": Xamarin.Essentials.Connectivity.SetNetworkAccess(rest == "off" ? Xamarin.Essentials.NetworkAccess.None : Xamarin.Essentials.NetworkAccess.Internet); break;
                     default: Console.WriteLine(Help); break;
                 }
