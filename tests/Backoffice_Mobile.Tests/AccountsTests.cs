@@ -70,12 +70,14 @@ namespace Backoffice_Mobile.Tests
             var policy = JObject.FromObject(ApplicationManager.appUser.DealerGenericPolicy);
             policy["canSeeClientNames"] = false;
             policy["canSeeOnlineSessionScreen"] = false;
+            policy["canSeeReportLoginHistory"] = false;
 
             Send(29, ApplicationManager.appUser.DealerGenericPolicy.Id, policy);
 
             Assert.True(Head.WaitFor(() => !Vm.AppShellViewModel.LiveUsersVisibility));
             Assert.EndsWith($": {ApplicationManager.Stars} {ApplicationManager.Stars}", Vm.AccountsViewModel.ClientsDictionary[120].DisplayText);
             Assert.DoesNotContain(Shell.Current.Items, i => i.Title == "Live Users" && i.IsVisible);
+            Assert.DoesNotContain(Vm.ReportsViewModel.ReportsTypes, r => r.Type == Enums.Reports_Enum.Login_History);
         }
 
         [Fact]

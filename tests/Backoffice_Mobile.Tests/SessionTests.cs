@@ -28,6 +28,9 @@ namespace Backoffice_Mobile.Tests
             Assert.NotEmpty(ApplicationManager.viewModelLocator.AccountsViewModel.ClientsDictionary.Values);
             Assert.NotEmpty(ApplicationManager.viewModelLocator.LiveUsersViewModel.LiveUsersDictionary);
             Assert.NotEmpty(ApplicationManager.viewModelLocator.ClosedSummaryViewModel.ClosedSummaryDictionary.Values);
+            Assert.NotEmpty(ApplicationManager.viewModelLocator.OpenedSummaryViewModel.OpenedSummaryDictionary.Values);
+            Assert.NotEmpty(ApplicationManager.viewModelLocator.LiveTransactionsViewModel.LiveTransactionsDictionary);
+            Assert.True(Head.WaitFor(() => ApplicationManager.appUser.ClientScriptsPoliciesDicc.Count > 0 && ApplicationManager.appUser.AgentCommissionPoliciesDicc.Count > 0));
 
             // Subscribed: a client's login published by the back office reaches Live Users.
             Head.Publish("dealers_reflection", new { functionToken = 7, affectedId = 121, data = new { userId = 121, redisKey = "session-of-121", ipAddress = "10.0.0.9", deviceType = "web", loginTime = "2024-03-09 10:00:00" } });

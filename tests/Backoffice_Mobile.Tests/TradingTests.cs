@@ -36,6 +36,12 @@ namespace Backoffice_Mobile.Tests
             Head.LogIn();
             Head.Menu("Money Transactions");
             var money = (MoneyTransactionsPageViewModel)Head.Page.BindingContext;
+            Assert.Equal(new[] { "Credit In", "Credit Out", "Deposit", "Withdrawal", "Adjustment" }, money.TransactionTypes.Select(t => t.Description));
+            ApplicationManager.SelectedBroker.CommissionAsPremium = true;
+            money.FillMoneyTypesAccordingToGenericPolicy();
+            Assert.Equal(new[] { "Trust In", "Trust Out", "Advance", "Refund", "Adjustment" }, money.TransactionTypes.Select(t => t.Description));
+            ApplicationManager.SelectedBroker.CommissionAsPremium = false;
+            money.FillMoneyTypesAccordingToGenericPolicy();
 
             Head.Ui(() => Head.Find<AutoSuggestBox>("UserBox").Type("smith"));
             Assert.All(Head.Find<AutoSuggestBox>("UserBox").ItemsSource.Cast<User>(), u => Assert.Equal(Enums.UsersTypes_Enum.Client, u.UserType));
