@@ -67,6 +67,7 @@ namespace Backoffice_Mobile.Tests
         {
             Head.LogIn();
             Assert.True(Head.WaitFor(() => ApplicationManager.appUser.DealerGenericPoliciesDicc.ContainsKey(ApplicationManager.appUser.DealerGenericPolicy.Id)));
+            var original = JObject.FromObject(ApplicationManager.appUser.DealerGenericPolicy);
             var policy = JObject.FromObject(ApplicationManager.appUser.DealerGenericPolicy);
             policy["canSeeClientNames"] = false;
             policy["canSeeOnlineSessionScreen"] = false;
@@ -78,6 +79,10 @@ namespace Backoffice_Mobile.Tests
             Assert.EndsWith($": {ApplicationManager.Stars} {ApplicationManager.Stars}", Vm.AccountsViewModel.ClientsDictionary[120].DisplayText);
             Assert.DoesNotContain(Shell.Current.Items, i => i.Title == "Live Users" && i.IsVisible);
             Assert.DoesNotContain(Vm.ReportsViewModel.ReportsTypes, r => r.Type == Enums.Reports_Enum.Login_History);
+
+            // The report list outlives the session, so the dealer's policy is given back.
+            Send(29, ApplicationManager.appUser.DealerGenericPolicy.Id, original);
+            Assert.True(Head.WaitFor(() => Vm.ReportsViewModel.ReportsTypes.Any(r => r.Type == Enums.Reports_Enum.Login_History)));
         }
 
         [Fact]
@@ -114,6 +119,10 @@ namespace Backoffice_Mobile.Tests
             Assert.DoesNotContain(live, u => u.RedisKey == "s-999");
 
             var list = Head.Find<ListView>("LiveUsersListView");
+            var search = Shell.GetSearchHandler(Head.Page);
+            var name = ApplicationManager.Users[123].FirstName;
+            Head.Ui(() => { search.Query = ""; search.Query = name.Substring(0, 1); search.Query = name; });
+            Assert.All(((IEnumerable)list.ItemsSource).Cast<LiveUserItem>(), u => Assert.Contains(name, u.DisplayText));
             Head.Ui(() => list.NotifyRowTapped(0, null));
             Assert.True(((IEnumerable)list.ItemsSource).Cast<LiveUserItem>().First().IsExpanded);
 

@@ -81,6 +81,9 @@ namespace Backoffice_Mobile.Tests
             var servers = (ServersPageViewModel)Head.Page.BindingContext;
             var factory = ApplicationManager._ArkFactory;
 
+            Head.Ui(() => servers.RefreshServersCommand.Execute(null));
+            Assert.False(servers.IsRefreshing);
+            Assert.Equal(2, ApplicationManager.Brokers.Count);
             servers.SearchText = "nw";
             Assert.Null(servers.SearchResults);
             servers.SearchText = "NORTH";
