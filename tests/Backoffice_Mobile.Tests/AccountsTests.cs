@@ -108,15 +108,14 @@ namespace Backoffice_Mobile.Tests
         {
             Head.LogIn();
             Head.Menu("Live Users");
-            var live = Vm.LiveUsersViewModel.LiveUsersDictionary;
 
             Send(7, 122, new { userId = 122, redisKey = "s-122", ipAddress = "10.1.1.1", deviceType = "web" });
             Send(7, 123, new { userId = 123, redisKey = "s-123", ipAddress = "10.1.1.2", deviceType = "web" });
             Send(7, 999, new { userId = 999, redisKey = "s-999", ipAddress = "10.1.1.3", deviceType = "web" });
-            Assert.True(Head.WaitFor(() => live.Any(u => u.RedisKey == "s-122") && live.Any(u => u.RedisKey == "s-123")));
+            Assert.True(Head.WaitFor(() => Head.LiveUsers(live => live.Any(u => u.RedisKey == "s-122") && live.Any(u => u.RedisKey == "s-123"))));
             Send(7, 122, new { userId = 122, redisKey = "s-122", ipAddress = "10.9.9.9", deviceType = "web" });
-            Assert.True(Head.WaitFor(() => live.Single(u => u.RedisKey == "s-122").IpAddress == "10.9.9.9"));
-            Assert.DoesNotContain(live, u => u.RedisKey == "s-999");
+            Assert.True(Head.WaitFor(() => Head.LiveUsers(live => live.Single(u => u.RedisKey == "s-122").IpAddress == "10.9.9.9")));
+            Assert.DoesNotContain(Head.LiveUsers(live => live.ToList()), u => u.RedisKey == "s-999");
 
             var list = Head.Find<ListView>("LiveUsersListView");
             var search = Shell.GetSearchHandler(Head.Page);
@@ -128,7 +127,7 @@ namespace Backoffice_Mobile.Tests
 
             Send(9, 122, new { redisKey = "s-122" });
             Send(14, 123, new { redisKey = "s-123" });
-            Assert.True(Head.WaitFor(() => !live.Any(u => u.RedisKey == "s-122" || u.RedisKey == "s-123")));
+            Assert.True(Head.WaitFor(() => Head.LiveUsers(live => !live.Any(u => u.RedisKey == "s-122" || u.RedisKey == "s-123"))));
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using Backoffice_Mobile.Classes;
 using Backoffice_Mobile.Droid;
+using Backoffice_Mobile.Items;
 using Backoffice_Mobile.ToastMessage;
 using Backoffice_Mobile.Views;
 using Backoffice_Mobile.ViewsModels;
@@ -148,6 +149,17 @@ namespace Backoffice_Mobile.Tests
         /// The first control of a type on the page shown.
         /// </summary>
         public static T First<T>() where T : Element => Page.Descendants().OfType<T>().First();
+
+        /// <summary>
+        /// Reads the live users under the lock the app takes for them: a Redis handler changes them.
+        /// </summary>
+        public static T LiveUsers<T>(Func<System.Collections.ObjectModel.ObservableCollection<LiveUserItem>, T> read)
+        {
+            lock (ApplicationManager.viewModelLocator.LiveUsersViewModel.LockObj)
+            {
+                return read(ApplicationManager.viewModelLocator.LiveUsersViewModel.LiveUsersDictionary);
+            }
+        }
 
         public static string LastAlert => HeadlessPlatform.Alerts.LastOrDefault() is AlertArguments alert ? alert.Title + ": " + alert.Message : null;
 

@@ -26,7 +26,7 @@ namespace Backoffice_Mobile.Tests
             Assert.Equal(110, ApplicationManager.RootNode.Id);
             Assert.NotEmpty(ApplicationManager.Scripts);
             Assert.NotEmpty(ApplicationManager.viewModelLocator.AccountsViewModel.ClientsDictionary.Values);
-            Assert.NotEmpty(ApplicationManager.viewModelLocator.LiveUsersViewModel.LiveUsersDictionary);
+            Assert.NotEmpty(Head.LiveUsers(live => live.ToList()));
             Assert.NotEmpty(ApplicationManager.viewModelLocator.ClosedSummaryViewModel.ClosedSummaryDictionary.Values);
             Assert.NotEmpty(ApplicationManager.viewModelLocator.OpenedSummaryViewModel.OpenedSummaryDictionary.Values);
             Assert.NotEmpty(ApplicationManager.viewModelLocator.LiveTransactionsViewModel.LiveTransactionsDictionary);
@@ -34,7 +34,7 @@ namespace Backoffice_Mobile.Tests
 
             // Subscribed: a client's login published by the back office reaches Live Users.
             Head.Publish("dealers_reflection", new { functionToken = 7, affectedId = 121, data = new { userId = 121, redisKey = "session-of-121", ipAddress = "10.0.0.9", deviceType = "web", loginTime = "2024-03-09 10:00:00" } });
-            Assert.True(Head.WaitFor(() => ApplicationManager.viewModelLocator.LiveUsersViewModel.LiveUsersDictionary.Any(u => u.RedisKey == "session-of-121")));
+            Assert.True(Head.WaitFor(() => Head.LiveUsers(live => live.Any(u => u.RedisKey == "session-of-121"))));
         }
 
         [Fact]
@@ -113,7 +113,7 @@ namespace Backoffice_Mobile.Tests
 
             Assert.IsType<LoginPage>(Head.Page);
             Assert.Null(ApplicationManager.appUser);
-            Assert.Empty(ApplicationManager.viewModelLocator.LiveUsersViewModel.LiveUsersDictionary);
+            Assert.Empty(Head.LiveUsers(live => live.ToList()));
             var afterLogout = await ApplicationManager._ArkFactory.AdminService.GetUsersAsync();
             Assert.False(afterLogout.Success);
         }

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Linq;
 using Backoffice_Mobile.BLL.Results;
 using Backoffice_Mobile.Classes;
@@ -84,6 +85,10 @@ namespace Backoffice_Mobile.Tests
             var before = opened.ContainsKey(eurusd.Id) ? opened[eurusd.Id].BuyAmountsFirst : 0;
             var list = Head.Find<ListView>("QoutesListView");
             var row = ((IEnumerable)list.ItemsSource).Cast<ScriptItem>().ToList().FindIndex(x => x.Id == eurusd.Id);
+            // The feed keeps moving the ask: every ask the script holds from here on is kept.
+            var asks = new ConcurrentQueue<string>();
+            eurusd.AskChanged += (s, e) => asks.Enqueue(eurusd.Ask.ToString());
+            asks.Enqueue(eurusd.Ask.ToString());
             HeadlessPlatform.ActionSheetAnswers.Enqueue("Manual New Position");
             Head.Ui(() => list.NotifyRowTapped(row, null));
 
@@ -91,7 +96,7 @@ namespace Backoffice_Mobile.Tests
             var manual = (ManualPositionPageViewModel)Head.Page.BindingContext;
             Assert.Same(eurusd, manual.SelectedScript);
             Assert.Equal("0.1", manual.AmountString);
-            Assert.Equal(eurusd.Ask.ToString(), manual.PriceString);
+            Assert.Contains(manual.PriceString, asks);
 
             Choose("UserBox", "garcia", ApplicationManager.Users[121].NodeText);
             manual.AmountString = "2";
