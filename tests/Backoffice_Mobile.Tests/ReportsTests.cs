@@ -94,8 +94,14 @@ namespace Backoffice_Mobile.Tests
         [Fact]
         public void Detailed_close_history_for_a_group_covers_its_scripts()
         {
-            var forex = ApplicationManager.GetScriptByName("Forex");
-            Shows<CloseHistoryResultPage>(Run("Detailed Close History", vm => vm.SelectedScript = forex));
+            BLL.Results.Script forex = null;
+            var list = Run("Detailed Close History", vm => vm.SelectedScript = forex = ApplicationManager.GetScriptByName("Forex"));
+            Shows<CloseHistoryResultPage>(list);
+            var cell = (ViewCell)list.ItemTemplate.CreateContent();
+            cell.BindingContext = Vm.CloseHistoryViewModel.Data.First();
+            var texts = cell.View.Descendants().OfType<Label>().Select(l => l.Text).ToList();
+            Assert.Contains(Vm.CloseHistoryViewModel.Data.First().ScriptName, texts);
+            Assert.Contains($"Account : {Vm.CloseHistoryViewModel.Data.First().Account}", texts);
             Assert.All(Vm.CloseHistoryViewModel.Data, row => Assert.True(ApplicationManager.CurrencyIsChild(row.PosCurrencyID, forex.Id)));
         }
 
