@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using dotMorten.Xamarin.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.StandIn;
@@ -12,11 +13,12 @@ namespace Backoffice_Mobile.Droid
     /// <summary>
     /// The user's hands and eyes with no touch screen: one command a line from standard input
     /// does on the page shown what a finger would (type, tap, pick, search), and "show" prints
-    /// what the page shows. Controls are named by their x:Name, text, placeholder or title.
+    /// what the page shows. Controls are named by their x:Name, text, placeholder or title, a
+    /// date by the path its date is bound to, and an image by its source.
     /// </summary>
     public class ConsoleUser
     {
-        public const string Help = "commands: show | type <control> <text> (a control of several words in quotes) | tap <control> | pick <control> <index or text> | item <list> <index> | search <text> | go <route> | menu <title> | yes | no | answer <button> | network on|off";
+        public const string Help = "commands: show | type <control> <text> (a control of several words in quotes) | tap <control or tab> | pick <control> <index or text> | item <list> <index> | search <text> | refresh <list> | go <route> | menu <title> | yes | no | answer <button> | network on|off";
 
         public void Do(string line)
         {
@@ -37,6 +39,7 @@ namespace Backoffice_Mobile.Droid
                     case "pick": HeadlessPlatform.Invoke(() => Pick(Split(rest).Item1, Split(rest).Item2)); break;
                     case "item": HeadlessPlatform.Invoke(() => TapItem(Split(rest).Item1, int.Parse(Split(rest).Item2))); break;
                     case "search": HeadlessPlatform.Invoke(() => Search(one)); break;
+                    case "refresh": HeadlessPlatform.Invoke(() => ((IListViewController)Find<ListView>(one)).SendRefreshing()); break;
                     case "go": HeadlessPlatform.Invoke(() => Shell.Current.GoToAsync(rest)); break;
                     case "menu": HeadlessPlatform.Invoke(() => Menu(one)); break;
                     case "yes": HeadlessPlatform.AlertAnswers.Enqueue(true); break;
@@ -71,7 +74,12 @@ namespace Backoffice_Mobile.Droid
             return Tuple.Create(parts[0], parts.Length > 1 ? parts[1] : "");
         }
 
-        private static Page Screen => HeadlessPlatform.CurrentPage is TabbedPage tabs ? tabs.CurrentPage : HeadlessPlatform.CurrentPage;
+        /// <summary>
+        /// The tabbed page shown: the platform shows its current tab.
+        /// </summary>
+        private static TabbedPage Tabs => HeadlessPlatform.CurrentPage as TabbedPage ?? HeadlessPlatform.CurrentPage?.Parent as TabbedPage;
+
+        private static Page Screen => Tabs?.CurrentPage ?? HeadlessPlatform.CurrentPage;
 
         private static IEnumerable<Element> Visible(Element root)
         {
@@ -107,7 +115,18 @@ namespace Backoffice_Mobile.Droid
                 case SearchBar bar: yield return bar.Placeholder; break;
                 case Picker picker: yield return picker.Title; break;
                 case AutoSuggestBox box: yield return box.PlaceholderText; break;
+                case DatePicker date: yield return BoundPath(date, DatePicker.DateProperty); break;
+                case Image image: yield return (image.Source as FileImageSource)?.File; break;
             }
+        }
+
+        /// <summary>
+        /// The path a property is bound to, which names a control that has no x:Name.
+        /// </summary>
+        private static string BoundPath(BindableObject bindable, BindableProperty property)
+        {
+            var context = typeof(BindableObject).GetMethod("GetContext", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bindable, new object[] { property });
+            return (context?.GetType().GetField("Binding").GetValue(context) as Binding)?.Path;
         }
 
         private static void Type(string name, string text)
@@ -124,6 +143,11 @@ namespace Backoffice_Mobile.Droid
 
         private static void Tap(string name)
         {
+            if (Tabs is TabbedPage tabs && tabs.Children.FirstOrDefault(t => t.Title == name) is Page tab)
+            {
+                tabs.CurrentPage = tab;
+                return;
+            }
             var toolbarItem = Screen.ToolbarItems.FirstOrDefault(t => t.Text == name || (t.IconImageSource as FileImageSource)?.File == name);
             if (toolbarItem != null)
             {
@@ -178,7 +202,7 @@ namespace Backoffice_Mobile.Droid
         /// </summary>
         private static void Search(string text)
         {
-            var handler = Shell.GetSearchHandler(Screen) ?? throw new InvalidOperationException("this page has no search box");
+            var handler = Shell.GetSearchHandler(Screen) ?? Shell.GetSearchHandler(Tabs ?? Screen) ?? throw new InvalidOperationException("this page has no search box");
             handler.Query = "";
             for (var i = 1; i <= text.Length; i++)
             {
@@ -204,7 +228,7 @@ namespace Backoffice_Mobile.Droid
 
         private static void Show()
         {
-            var page = HeadlessPlatform.CurrentPage;
+            var page = Tabs ?? HeadlessPlatform.CurrentPage;
             Console.WriteLine($"== {page?.Title} ({page?.GetType().Name})");
             if (page is TabbedPage tabs)
             {
@@ -244,10 +268,12 @@ namespace Backoffice_Mobile.Droid
                     return $"[search {bar.StyleId}: {bar.Text}]";
                 case Button button:
                     return $"({button.Text})";
+                case Image image when image.GestureRecognizers.Any():
+                    return $"({(image.Source as FileImageSource)?.File})";
                 case Picker picker:
                     return $"<{picker.StyleId ?? picker.Title}: {(picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "")}> of {string.Join(" | ", picker.Items)}";
                 case DatePicker date:
-                    return $"<{date.StyleId} {date.Date:yyyy-MM-dd}>";
+                    return $"<{date.StyleId ?? BoundPath(date, DatePicker.DateProperty)} {date.Date:yyyy-MM-dd}>";
                 case CheckBox box:
                     return box.IsChecked ? "[x]" : "[ ]";
                 case Switch toggle:
