@@ -80,7 +80,7 @@ namespace Backoffice_Mobile.Tests
             Assert.DoesNotContain(Shell.Current.Items, i => i.Title == "Live Users" && i.IsVisible);
             Assert.DoesNotContain(Vm.ReportsViewModel.ReportsTypes, r => r.Type == Enums.Reports_Enum.Login_History);
 
-            // The report list outlives the session, so the dealer's policy is given back.
+            // Given back, the policy brings the report back.
             Send(29, ApplicationManager.appUser.DealerGenericPolicy.Id, original);
             Assert.True(Head.WaitFor(() => Vm.ReportsViewModel.ReportsTypes.Any(r => r.Type == Enums.Reports_Enum.Login_History)));
         }

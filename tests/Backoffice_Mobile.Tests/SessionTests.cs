@@ -38,6 +38,20 @@ namespace Backoffice_Mobile.Tests
         }
 
         [Fact]
+        public void A_second_login_offers_only_the_reports_of_the_new_dealers_policy()
+        {
+            Head.LogIn();
+            Head.Menu("Reports");
+            Assert.Equal(15, ApplicationManager.viewModelLocator.ReportsViewModel.ReportsTypes.Count);
+
+            Head.LogIn("cashier", "cashier123");
+            Head.Menu("Reports");
+
+            var reports = (ReportsPageViewModel)Head.Page.BindingContext;
+            Assert.Equal(new[] { "Transactions", "Money Transactions", "Detailed Financial Standing", "Net Financial Standing" }, reports.ReportsTypes.Select(r => r.Description));
+        }
+
+        [Fact]
         public void Login_refusals_say_why_and_leave_nobody_signed_in()
         {
             var login = Head.LoginPage();

@@ -426,6 +426,9 @@ namespace Backoffice_Mobile.ViewsModels
                                                                                                     ApplicationManager.appUser.DealerGenericPolicy.canSeeReportCloseRoboOrders
                                                                                                     );
 
+                //--- Report list and money transaction types of this dealer
+                ApplicationManager.viewModelLocator.ReportsViewModel.FillReportTypesAccordingToGenericPolicy();
+                ApplicationManager.viewModelLocator.MoneyTransactionsViewModel.FillMoneyTypesAccordingToGenericPolicy();
 
             }
             catch (Exception ex)
