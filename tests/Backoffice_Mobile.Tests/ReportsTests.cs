@@ -98,10 +98,11 @@ namespace Backoffice_Mobile.Tests
             var list = Run("Detailed Close History", vm => vm.SelectedScript = forex = ApplicationManager.GetScriptByName("Forex"));
             Shows<CloseHistoryResultPage>(list);
             var cell = (ViewCell)list.ItemTemplate.CreateContent();
-            cell.BindingContext = Vm.CloseHistoryViewModel.Data.First();
+            var row = Vm.CloseHistoryViewModel.Data.First();
+            cell.BindingContext = row;
             var texts = cell.View.Descendants().OfType<Label>().Select(l => l.Text).ToList();
-            Assert.Contains(Vm.CloseHistoryViewModel.Data.First().ScriptName, texts);
-            Assert.Contains($"Account : {Vm.CloseHistoryViewModel.Data.First().Account}", texts);
+            Assert.Contains(row.ScriptName, texts);
+            Assert.Contains($"Account : {row.Account}", texts);
             Assert.All(Vm.CloseHistoryViewModel.Data, row => Assert.True(ApplicationManager.CurrencyIsChild(row.PosCurrencyID, forex.Id)));
         }
 
