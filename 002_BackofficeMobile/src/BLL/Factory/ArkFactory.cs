@@ -670,7 +670,7 @@ namespace Backoffice_Mobile.BLL.Factory
                             IEnumerable<Items.LiveUserItem> liveTempUsers;
                             lock (ApplicationManager.viewModelLocator.LiveUsersViewModel.LockObj)
                             {
-                                liveTempUsers = ApplicationManager.viewModelLocator.LiveUsersViewModel.LiveUsersDictionary.Where(user => user != null && user.UserId == child.Id);
+                                liveTempUsers = ApplicationManager.viewModelLocator.LiveUsersViewModel.LiveUsersDictionary.Where(user => user != null && user.UserId == child.Id).ToList();
                             }
                             if (liveTempUsers != null)
                             {
