@@ -12,23 +12,23 @@ namespace Backoffice_Mobile.BLL.Models.Polices
         #region Properties
 
         [JsonProperty("policyName")]
-        public string PolicyName { set => _policyName = value; }
+        public string PolicyName { get => _policyName; set => _policyName = value; }
 
         [JsonProperty("parentId")]
-        public long ParentId { set => _parentId = value; }
+        public long ParentId { get => _parentId; set => _parentId = value; }
 
         /// <summary>
         /// Only this nullable id is left out of the JSON when unset; the policy name is sent as
         /// null if it is never assigned.
         /// </summary>
         [JsonProperty("defaultPolicyId", NullValueHandling = NullValueHandling.Ignore)]
-        public long? DefaultPolicyId { set => _defaultPolicyId = value; }
+        public long? DefaultPolicyId { get => _defaultPolicyId; set => _defaultPolicyId = value; }
 
         /// <summary>
         /// The enum is serialized by Json.NET's default, its numeric value.
         /// </summary>
         [JsonProperty("policyTypeId")]
-        public PolicyTypeEnum PolicyTypeId { set => _policyTypeId = value; }
+        public PolicyTypeEnum PolicyTypeId { get => _policyTypeId; set => _policyTypeId = value; }
 
         #endregion Properties
 
