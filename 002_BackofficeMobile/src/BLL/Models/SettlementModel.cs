@@ -6,8 +6,8 @@ using System.Collections.Generic;
 namespace Backoffice_Mobile.BLL.Models
 {
     /// <summary>
-    /// Request body for a settlement run. Properties are write-only, so Json.NET serializes only
-    /// through their JsonProperty attributes; each setter fills the matching private field.
+    /// Request body for a settlement run. Json.NET serializes the properties through their
+    /// JsonProperty attributes; each property reads and fills the matching private field.
     /// </summary>
     public class SettlementModel : IDisposable
     {
@@ -17,31 +17,31 @@ namespace Backoffice_Mobile.BLL.Models
         /// value-typed properties below it has no effect, so they are always written.
         /// </summary>
         [JsonProperty("currencyIds", NullValueHandling = NullValueHandling.Ignore)]
-        public List<long> CurrencyIds { set => _currencyId = value; }
+        public List<long> CurrencyIds { get => _currencyId; set => _currencyId = value; }
 
         /// <summary>
         /// DateTime is a value type, so an unset date is still sent as DateTime.MinValue.
         /// </summary>
         [JsonProperty("fromDate", NullValueHandling = NullValueHandling.Ignore)]
-        public DateTime FromDate { set => _fromDate = value; }
+        public DateTime FromDate { get => _fromDate; set => _fromDate = value; }
 
         [JsonProperty("toDate", NullValueHandling = NullValueHandling.Ignore)]
-        public DateTime ToDate { set => _toDate = value; }
+        public DateTime ToDate { get => _toDate; set => _toDate = value; }
 
         [JsonProperty("posType", NullValueHandling = NullValueHandling.Ignore)]
-        public NewPosition_Enum PosType { set => _posType = value; }
+        public NewPosition_Enum PosType { get => _posType; set => _posType = value; }
 
         [JsonProperty("settlementType", NullValueHandling = NullValueHandling.Ignore)]
-        public SettlementBase_Enum SettlementType { set => _settlementType = value; }
+        public SettlementBase_Enum SettlementType { get => _settlementType; set => _settlementType = value; }
 
         [JsonProperty("userIds", NullValueHandling = NullValueHandling.Ignore)]
-        public List<long> UserIds { set => _userIds = value; }
+        public List<long> UserIds { get => _userIds; set => _userIds = value; }
 
         [JsonProperty("processType", NullValueHandling = NullValueHandling.Ignore)]
-        public Settlement_Enum ProcessType { set => _processType = value; }
+        public Settlement_Enum ProcessType { get => _processType; set => _processType = value; }
 
         [JsonProperty("withDemo", NullValueHandling = NullValueHandling.Ignore)]
-        public bool WithDemo { set => _withDemo = value; }
+        public bool WithDemo { get => _withDemo; set => _withDemo = value; }
         #endregion Properties
 
         #region Methods
