@@ -16,7 +16,7 @@ namespace Backoffice_Mobile.BLL.Models
         /// Without NullValueHandling.Ignore, an unset list is sent as an explicit null.
         /// </summary>
         [JsonProperty("updatePublicSettingForms")]
-        public DisposableList<SpacestationSetting> UpdatePublicSettingForms { set => _updatePublicSettingForms = value; }
+        public DisposableList<SpacestationSetting> UpdatePublicSettingForms { get => _updatePublicSettingForms; set => _updatePublicSettingForms = value; }
         #endregion Properties
 
         #region Methods
