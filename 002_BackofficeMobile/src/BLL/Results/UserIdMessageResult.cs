@@ -17,6 +17,7 @@ namespace Backoffice_Mobile.BLL.Results
         [JsonProperty("userId")]
         public long? userId
         {
+            get => _userId;
             set => _userId = value;
         }
 
@@ -24,6 +25,7 @@ namespace Backoffice_Mobile.BLL.Results
         [JsonProperty("message")]
         public string Message
         {
+            get => _message;
             set => _message = value;
         }
 
