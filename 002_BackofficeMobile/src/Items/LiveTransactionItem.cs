@@ -414,7 +414,7 @@ namespace Backoffice_Mobile.Items
             get { return _CreatedById; }
             set
             {
-                if (_CreatedById != value)
+                if (_CreatedById != value || _FormattedCreatedById == null)
                 {
                     _CreatedById = value;
 
@@ -572,12 +572,12 @@ namespace Backoffice_Mobile.Items
             get { return _OpenPolicyCommissionType; }
             set
             {
-                if (_OpenPolicyCommissionType != value)
+                if (_OpenPolicyCommissionType != value || _FormattedOpenCommission == null)
                 {
                     _OpenPolicyCommissionType = value;
 
                     // OpenCommission and OpenPolicyCommissionValue must be set before this
-                    // property, because the text is only built when the type changes. The
+                    // property, because the text is built only when the type is set. The
                     // commission is negated for display. Example: commission 5 with a Percentage
                     // policy of 0.1 gives the formatted -5 followed by " @(0.1%)". Zero commission
                     // or type None adds no suffix.
@@ -596,12 +596,12 @@ namespace Backoffice_Mobile.Items
             get { return _ClosePolicyCommissionType; }
             set
             {
-                if (_ClosePolicyCommissionType != value)
+                if (_ClosePolicyCommissionType != value || _FormattedCloseCommission == null)
                 {
                     _ClosePolicyCommissionType = value;
 
                     // Same rule as the open commission. CloseCommission and
-                    // ClosePolicyCommissionValue must already be set when this type changes.
+                    // ClosePolicyCommissionValue must already be set when this type is set.
                     FormattedCloseCommission = $"{ApplicationManager.FormatMoney(CloseCommission * -1)} {(CloseCommission == 0 ? "" : (ClosePolicyCommissionType == Enums.CommissionType_Enum.None ? "" : ClosePolicyCommissionType == Enums.CommissionType_Enum.Fixed ? " @(" + ClosePolicyCommissionValue.ToString() + ")" : " @(" + ClosePolicyCommissionValue.ToString() + "%)"))}";
                 }
             }
