@@ -98,9 +98,9 @@ namespace Backoffice_Mobile.Items
         private long CalcSpread()
         {
             // Spread is expressed in points. Example: Ask 1.23460 and Bid 1.23450 with 5 digits
-            // gives 10. Going through double and truncating can drop a point, for example 9.9999
-            // becomes 9.
-            return (long)(((double)Ask - (double)Bid) * Math.Pow(10, DecimalDigits));
+            // gives 10. The difference is taken in decimal so that whole points are not lost when
+            // truncating.
+            return (long)((Ask - Bid) * (decimal)Math.Pow(10, DecimalDigits));
         }
 
         private decimal _Ask;
