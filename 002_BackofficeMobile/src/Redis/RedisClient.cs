@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 
 using ParameterInfo = System.Reflection.ParameterInfo;
@@ -148,7 +149,40 @@ namespace Backoffice_Mobile.Redis
                 // well.
                 cOption.EndPoints.Add(IP);
                 connection = ConnectionMultiplexer.Connect(cOption);
-                if (connection.IsConnected)
+                // When the server is not reachable yet, the channels are subscribed once the
+                // multiplexer first restores the connection in the background.
+                ConnectionMultiplexer pending = connection;
+                int subscribed = 0;
+                EventHandler<ConnectionFailedEventArgs> restored = null;
+                restored = async (sender, e) =>
+                {
+                    try
+                    {
+                        if (pending != connection || Interlocked.Exchange(ref subscribed, 1) != 0)
+                            return;
+                        pending.ConnectionRestored -= restored;
+                        await SubscribeChannels();
+                    }
+                    catch (Exception ex)
+                    {
+                        HandleException(ex);
+                    }
+                };
+                connection.ConnectionRestored += restored;
+                if (connection.IsConnected && Interlocked.Exchange(ref subscribed, 1) == 0)
+                {
+                    connection.ConnectionRestored -= restored;
+                    await SubscribeChannels();
+                }
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+            }
+        }
+        private async Task SubscribeChannels()
+        {
+            {
                 {
                     _Subscriber = connection?.GetSubscriber();
                     // Default subscription priceStream
@@ -165,10 +199,6 @@ namespace Backoffice_Mobile.Redis
                         await TrxReflectionsAction(message);
                     });
                 }
-            }
-            catch (Exception ex)
-            {
-                HandleException(ex);
             }
         }
         private Task PricesReflectionsAction(RedisValue message)
