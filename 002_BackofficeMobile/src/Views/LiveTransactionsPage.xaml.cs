@@ -116,9 +116,9 @@ namespace Backoffice_Mobile.Views
                 {
                     base.OnQueryChanged(oldValue, newValue);
 
-                    // A null old value means the handler's first query notification, before
-                    // anything was typed, so no filtering happens.
-                    if (oldValue == null)
+                    // A null old value with no new text means the handler's first query
+                    // notification, before anything was typed, so no filtering happens.
+                    if (oldValue == null && String.IsNullOrEmpty(newValue))
                         return;
 
                     //List Livetransactions view if the dictionary and placed orders list contains elements.
