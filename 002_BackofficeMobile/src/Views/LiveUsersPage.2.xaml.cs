@@ -83,9 +83,10 @@ namespace Backoffice_Mobile.Views
         /// </summary>
         private async void Disconnect()
         {
-            // The action sheet returns the tapped button's text. Only "OK" proceeds, so "Cancel",
-            // "Disconnect" or dismissing all leave the user connected.
-            if (await App.CurrentPage.DisplayActionSheet("Are you sure you want to disconnect ?", "Cancel", "Disconnect", "OK") == "OK")
+            // The action sheet returns the tapped button's text. "Disconnect" or "OK" proceeds,
+            // while "Cancel" or dismissing leave the user connected.
+            string choice = await App.CurrentPage.DisplayActionSheet("Are you sure you want to disconnect ?", "Cancel", "Disconnect", "OK");
+            if (choice == "Disconnect" || choice == "OK")
             {
                 // The reload comes after the disconnect completes, so the refreshed list reflects
                 // it.
