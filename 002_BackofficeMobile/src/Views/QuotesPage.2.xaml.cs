@@ -94,8 +94,6 @@ namespace Backoffice_Mobile.Views
         {
             public CustomeSearchHandler(ListView list)
             {
-                List<Models.Quotes> QuotesList = new List<Models.Quotes>();
-
                 ShowsResults = true;
                 Placeholder = "Search here...";
                 DisplayMemberPath = "Symbol";
@@ -120,7 +118,7 @@ namespace Backoffice_Mobile.Views
                     lbl2.VerticalOptions = LayoutOptions.StartAndExpand;
                     lbl2.FontSize = 12;
                     lbl2.HorizontalOptions = LayoutOptions.End;
-                    lbl2.SetBinding(Label.TextProperty, new Binding("CurrentPrice.Bid", BindingMode.Default, new StringPriceConverter(), QuotesList));
+                    lbl2.SetBinding(Label.TextProperty, new Binding("CurrentPrice.Bid", BindingMode.Default, new StringPriceConverter()));
                     Grid.SetColumn(lbl2, 1);
                     grid.Children.Add(lbl2);
 
