@@ -54,7 +54,15 @@ namespace Backoffice_Mobile.Views.ReportsViews.ResultsViews
                     Navigation.PopAsync();
                 };
                 // With no sent records, the list holds one placeholder whose Action pops this
-                // page. It is rendered with the same cell template as the real records.
+                // page. It is rendered with a cell that shows its Title.
+                listView.ItemTemplate = new DataTemplate(() =>
+                {
+                    var titleLabel = new Label();
+                    titleLabel.SetBinding(Label.TextProperty, "Title");
+                    var placeholderCell = new ViewCell { View = titleLabel };
+                    placeholderCell.Tapped += ViewCell_Tapped;
+                    return placeholderCell;
+                });
                 listView.ItemsSource = new List<HistoryResultModel> { noHistoryRecord };
             }
         }
