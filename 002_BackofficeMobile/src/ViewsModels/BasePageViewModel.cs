@@ -62,17 +62,29 @@ namespace Backoffice_Mobile.ViewsModels
         /// </summary>
         public BasePageViewModel()
         {
-            Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
+            var weakSelf = new System.WeakReference<BasePageViewModel>(this);
+            System.EventHandler<ConnectivityChangedEventArgs> handler = null;
+            handler = (sender, e) =>
+            {
+                if (weakSelf.TryGetTarget(out var self))
+                    self.Connectivity_ConnectivityChanged(sender, e);
+                else
+                    Connectivity.ConnectivityChanged -= handler;
+            };
+            connectivityHandler = handler;
+            Connectivity.ConnectivityChanged += connectivityHandler;
             IsNotConnected = !(Connectivity.NetworkAccess == NetworkAccess.Internet);
         }
         /// <summary>
-        /// The static ConnectivityChanged event keeps a reference to this instance while
-        /// subscribed, so the finalizer cannot run before the handler is removed some other way.
+        /// The static ConnectivityChanged event holds only a weak reference to this instance,
+        /// so the finalizer can run and remove the handler.
         /// </summary>
         ~BasePageViewModel()
         {
-            Connectivity.ConnectivityChanged -= Connectivity_ConnectivityChanged;
+            Connectivity.ConnectivityChanged -= connectivityHandler;
         }
+
+        private readonly System.EventHandler<ConnectivityChangedEventArgs> connectivityHandler;
 
         /// <summary>
         /// The event may be raised off the UI thread, so bound views are notified from that thread.
