@@ -33,7 +33,7 @@ namespace Backoffice_Mobile.ViewsModels
 
             public CashRequestCreditLoanStatus_Enum Type { get => _Type; set => _Type = value; }
 
-            public String Description { set => _Description = value; }
+            public String Description { get => _Description; set => _Description = value; }
         }
 
 
@@ -51,7 +51,7 @@ namespace Backoffice_Mobile.ViewsModels
 
         public ICommand SubmitCommand { get => _SubmitCommand; private set => _SubmitCommand = value; }
 
-        public List<CashRequestReportItem> Data { set => _Data = value; }
+        public List<CashRequestReportItem> Data { get => _Data; set => _Data = value; }
 
 
         /// <summary>
@@ -62,9 +62,17 @@ namespace Backoffice_Mobile.ViewsModels
         private async void HandleSubmitCommand(object obj)
         {
 
+            if (SelectedCashRequestStatusType == null)
+            {
+                return;
+            }
+
             // Set before the await so the page shows the loading state while the service call
             // runs.
             ViewState = Classes.Enums.LayoutState.Loading;
+
+            try
+            {
 
             //SubmitApi
             Task<Backoffice_Mobile.BLL.Generices.MultiRows<Backoffice_Mobile.BLL.Results.CashRequestHistoryResult>> submitApi = Backoffice_Mobile.BLL.CashRequestHistoryManagement.Retrieve();
@@ -84,8 +92,8 @@ namespace Backoffice_Mobile.ViewsModels
             }
 
 
-            // SelectedCashRequestStatusType must be set before submitting, because the filter
-            // reads its Type for every row. Int32.Parse and DateTime.Parse throw on malformed
+            // The filter reads SelectedCashRequestStatusType.Type for every row; submitting without
+            // a selection returns early. Int32.Parse and DateTime.Parse throw on malformed
             // service strings, and that aborts the whole list. Parsing uses the current culture.
             _Data = submitApi.Result.Rows.Where(result => result.CashRequestStatusId == (Int32)SelectedCashRequestStatusType.Type).Select(x => new CashRequestReportItem()
             {
@@ -109,6 +117,13 @@ namespace Backoffice_Mobile.ViewsModels
 
             // Reached only after _Data has been rebuilt for the selected status.
             ViewState = Classes.Enums.LayoutState.Success;
+            }
+            catch (Exception)
+            {
+                ViewState = Classes.Enums.LayoutState.None;
+
+                DisplayMessage("External Service", Classes.Global.Strings.Hud.WRONG_CREDENTIALS, "OK");
+            }
         }
 
         public BindingList<CashRequestStatus> CashRequestStatusTypes
