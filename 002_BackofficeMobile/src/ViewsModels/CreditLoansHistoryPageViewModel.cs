@@ -33,7 +33,7 @@ namespace Backoffice_Mobile.ViewsModels
 
             public CashRequestCreditLoanStatus_Enum Type { get => _Type; set => _Type = value; }
 
-            public String Description { set => _Description = value; }
+            public String Description { get => _Description; set => _Description = value; }
         }
 
 
@@ -51,7 +51,7 @@ namespace Backoffice_Mobile.ViewsModels
 
         public ICommand SubmitCommand { get => _SubmitCommand; private set => _SubmitCommand = value; }
 
-        public List<CreditLoanReportItem> Data { set => _Data = value; }
+        public List<CreditLoanReportItem> Data { get => _Data; set => _Data = value; }
 
 
         /// <summary>
@@ -60,9 +60,16 @@ namespace Backoffice_Mobile.ViewsModels
         /// </summary>
         private async void HandleSubmitCommand(object obj)
         {
+            if (SelectedCreditLoanStatusType == null)
+            {
+                return;
+            }
 
             // Shown while awaiting the service.
             ViewState = Classes.Enums.LayoutState.Loading;
+
+            try
+            {
 
             //SubmitApi
             Task<Backoffice_Mobile.BLL.Generices.MultiRows<Backoffice_Mobile.BLL.Results.CreditLoanHistoryResult>> submitApi = Backoffice_Mobile.BLL.CreditLoanHistoryManagement.Retrieve();
@@ -104,6 +111,13 @@ namespace Backoffice_Mobile.ViewsModels
 
             // Success is set only once the filtered list is assigned.
             ViewState = Classes.Enums.LayoutState.Success;
+            }
+            catch (Exception)
+            {
+                ViewState = Classes.Enums.LayoutState.None;
+
+                DisplayMessage("External Service", Classes.Global.Strings.Hud.WRONG_CREDENTIALS, "OK");
+            }
         }
 
         public BindingList<CreditLoanStatus> CreditLoanStatusTypes
