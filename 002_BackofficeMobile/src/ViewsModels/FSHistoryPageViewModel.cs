@@ -201,8 +201,12 @@ namespace Backoffice_Mobile.ViewsModels
                                     }
                                 }
                             }
-                            // Data is null when the response carried no data, so this line throws
-                            // and falls into the generic error alert.
+                            else
+                            {
+                                Data = new List<FinancialStandingsReportItem>();
+                            }
+                            // Data is empty when the response carried no data, so the
+                            // 'no data' alert is shown.
                             if (Data.Count() > 0)
                             {
                                 if (ApplicationManager.viewModelLocator.ReportsViewModel.SelectedReportType.Type == Classes.Enums.Reports_Enum.Net_FS)
