@@ -1,7 +1,8 @@
 // Stand-in for Xamarin.Essentials, the device: the served package throws
 // NotImplementedInReferenceAssemblyException off a phone, so this keeps the same namespace and
 // only the members the app calls. Preferences live in a file (BACKOFFICE_PREFERENCES, else
-// ~/.backoffice_mobile/preferences.json) so "remember me" survives a restart; the network is
+// ~/.backoffice_mobile/preferences.json) and the secure storage in one beside it
+// (preferences.secure.json) so "remember me" survives a restart; the network is
 // reported as Internet until SetNetworkAccess changes it; the openers print and keep what they
 // were asked to open.
 using System;
@@ -50,38 +51,67 @@ namespace Xamarin.Essentials
 
     public static class Preferences
     {
-        static readonly object sync = new object();
+        internal static readonly object sync = new object();
 
         public static string FilePath =>
             Environment.GetEnvironmentVariable("BACKOFFICE_PREFERENCES") is string p && p != ""
                 ? p
                 : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".backoffice_mobile", "preferences.json");
 
-        static Dictionary<string, string> Load()
+        internal static Dictionary<string, string> Load(string path)
         {
-            if (!File.Exists(FilePath)) return new Dictionary<string, string>();
-            return JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)) ?? new Dictionary<string, string>();
+            if (!File.Exists(path)) return new Dictionary<string, string>();
+            return JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path)) ?? new Dictionary<string, string>();
+        }
+
+        internal static void Store(string path, string key, string value)
+        {
+            lock (sync)
+            {
+                var all = Load(path);
+                if (value == null) all.Remove(key); else all[key] = value;
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                File.WriteAllText(path, JsonSerializer.Serialize(all));
+            }
         }
 
         public static bool ContainsKey(string key)
         {
-            lock (sync) return Load().ContainsKey(key);
+            lock (sync) return Load(FilePath).ContainsKey(key);
         }
 
         public static string Get(string key, string defaultValue)
         {
-            lock (sync) return Load().TryGetValue(key, out var value) ? value : defaultValue;
+            lock (sync) return Load(FilePath).TryGetValue(key, out var value) ? value : defaultValue;
         }
 
-        public static void Set(string key, string value)
+        public static void Set(string key, string value) => Store(FilePath, key, value);
+    }
+
+    /// <summary>
+    /// The device's key store: its own file beside the preferences (preferences.secure.json),
+    /// readable by this user only. A phone encrypts it; this stand-in does not.
+    /// </summary>
+    public static class SecureStorage
+    {
+        static string FilePath => Path.ChangeExtension(Preferences.FilePath, ".secure.json");
+
+        public static Task<string> GetAsync(string key)
         {
-            lock (sync)
-            {
-                var all = Load();
-                if (value == null) all.Remove(key); else all[key] = value;
-                Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-                File.WriteAllText(FilePath, JsonSerializer.Serialize(all));
-            }
+            lock (Preferences.sync) return Task.FromResult(Preferences.Load(FilePath).TryGetValue(key, out var value) ? value : null);
+        }
+
+        public static Task SetAsync(string key, string value)
+        {
+            Preferences.Store(FilePath, key, value);
+            File.SetUnixFileMode(FilePath, UnixFileMode.UserRead | UnixFileMode.UserWrite);
+            return Task.CompletedTask;
+        }
+
+        public static bool Remove(string key)
+        {
+            Preferences.Store(FilePath, key, null);
+            return true;
         }
     }
 

@@ -93,6 +93,8 @@ namespace Backoffice_Mobile.ViewsModels
 
                     Username = ApplicationManager.GetPreference(PreferenceKeys.UsernameKey);
                     Password = ApplicationManager.GetPreference(PreferenceKeys.PasswordKey);
+                    if (string.IsNullOrEmpty(Password))
+                        Password = Xamarin.Essentials.SecureStorage.GetAsync(PreferenceKeys.PasswordKey).GetAwaiter().GetResult();
                     var brokerCompanyName = ApplicationManager.GetPreference(PreferenceKeys.CompanyNameKey);
                     if (!string.IsNullOrEmpty(brokerCompanyName))
                     {
@@ -262,7 +264,8 @@ namespace Backoffice_Mobile.ViewsModels
                             if (RememberMe)
                             {
                                 ApplicationManager.SetPreference(PreferenceKeys.UsernameKey, _username);
-                                ApplicationManager.SetPreference(PreferenceKeys.PasswordKey, _password);
+                                await Xamarin.Essentials.SecureStorage.SetAsync(PreferenceKeys.PasswordKey, _password);
+                                ApplicationManager.SetPreference(PreferenceKeys.PasswordKey, "");
                                 ApplicationManager.SetPreference(PreferenceKeys.CompanyNameKey, ApplicationManager.SelectedBroker.CompanyName);
                                 ApplicationManager.SetPreference(PreferenceKeys.RememberMeKey, ApplicationManager.GetBooleanString(RememberMe));
                             }
@@ -270,6 +273,7 @@ namespace Backoffice_Mobile.ViewsModels
                             {
                                 ApplicationManager.SetPreference(PreferenceKeys.UsernameKey, "");
                                 ApplicationManager.SetPreference(PreferenceKeys.PasswordKey, "");
+                                Xamarin.Essentials.SecureStorage.Remove(PreferenceKeys.PasswordKey);
                                 ApplicationManager.SetPreference(PreferenceKeys.CompanyNameKey, "");
                                 ApplicationManager.SetPreference(PreferenceKeys.RememberMeKey, "");
                             }
