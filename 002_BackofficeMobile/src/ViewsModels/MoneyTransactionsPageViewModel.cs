@@ -275,12 +275,13 @@ namespace Backoffice_Mobile.ViewsModels
                             {
                                 foreach (NewMoneyTransactionResult item in response.Data)
                                 {
-                                    messages += $" {item.Message}.";
+                                    if (!string.IsNullOrWhiteSpace(item.Message))
+                                        messages += $" {item.Message}.";
                                 }
                             }
 
-                            // Messages are joined with a leading space and a trailing period, so
-                            // Trim is needed to tell "no messages" from blank ones.
+                            // Blank messages are skipped above, so any text left here is an
+                            // error from the server.
                             if (messages.Trim() == "")
                             {
                                 ClearFields();
