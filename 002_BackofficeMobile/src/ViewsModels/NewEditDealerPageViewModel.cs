@@ -237,7 +237,7 @@ namespace Backoffice_Mobile.ViewsModels
                                         // _CanControlClientScriptPolicyTreeNodes, not a copy, so
                                         // its full child list is lost for any later use of that
                                         // collection.
-                                        scriptParentChild.children = null;
+                                        scriptParentChild.children = new System.Collections.Generic.List<TreeNodeItem>();
                                         newScriptTree.children.Add(scriptParentChild);
                                     }
                                 }
@@ -267,7 +267,7 @@ namespace Backoffice_Mobile.ViewsModels
 
                                     if (genericParentChild != null)
                                     {
-                                        genericParentChild.children = null;
+                                        genericParentChild.children = new System.Collections.Generic.List<TreeNodeItem>();
                                         newGenericsTree.children.Add(genericParentChild);
                                     }
                                 }
@@ -327,7 +327,7 @@ namespace Backoffice_Mobile.ViewsModels
                                 TreeNodeItem scriptParentChild = _CanControlClientScriptPolicyTreeNodes.FirstOrDefault(z => z.Id == scriptChild.ParentId);
                                 if (scriptParentChild != null)
                                 {
-                                    scriptParentChild.children = null;
+                                    scriptParentChild.children = new System.Collections.Generic.List<TreeNodeItem>();
                                     newScriptTree.children.Add(scriptParentChild);
                                 }
                             }
@@ -357,7 +357,7 @@ namespace Backoffice_Mobile.ViewsModels
 
                                 if (genericParentChild != null)
                                 {
-                                    genericParentChild.children = null;
+                                    genericParentChild.children = new System.Collections.Generic.List<TreeNodeItem>();
                                     newGenericsTree.children.Add(genericParentChild);
                                 }
                             }
@@ -399,7 +399,7 @@ namespace Backoffice_Mobile.ViewsModels
 
                                 if (scriptParentChild!= null)
                                 {
-                                    scriptParentChild.children = null;
+                                    scriptParentChild.children = new System.Collections.Generic.List<TreeNodeItem>();
                                     newScriptTree.children.Add(scriptParentChild);
                                 }
                             }
@@ -429,7 +429,7 @@ namespace Backoffice_Mobile.ViewsModels
 
                                 if (genericParentChild != null)
                                 {
-                                    genericParentChild.children = null;
+                                    genericParentChild.children = new System.Collections.Generic.List<TreeNodeItem>();
                                     newGenericsTree.children.Add(genericParentChild);
                                 }
                             }
