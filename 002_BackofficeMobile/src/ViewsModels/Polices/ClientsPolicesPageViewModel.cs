@@ -125,11 +125,11 @@ namespace Backoffice_Mobile.ViewsModels.Polices
                     {
                         if (ScriptsPolicesMainNode != null)
                         {
-                            // This counts nodes whose Icon is "UncheckedIcon.png", which the Bind
-                            // methods set when row.Selected is false, and shows that number as
+                            // This counts nodes whose Icon is "CheckIcon.png", which the Bind
+                            // methods set when row.Selected is true, and shows that number as
                             // "selected". It must run after the tree has been filled, or it throws
                             // on a null collection.
-                            int selectedNodes = ScriptsPolicesTreeNodes.Where(x => x.Icon == "UncheckedIcon.png").Count();
+                            int selectedNodes = ScriptsPolicesTreeNodes.Where(x => x.Icon == "CheckIcon.png").Count();
                             ScriptsPolicesMainNode.Name = "Scripts Policies (" + selectedNodes + " selected)";
                         }
                     }
@@ -138,9 +138,9 @@ namespace Backoffice_Mobile.ViewsModels.Polices
                     {
                         if (RoboPolicesMainNode != null)
                         {
-                            // Counts nodes by the "UncheckedIcon.png" icon, the same way as the
+                            // Counts nodes by the "CheckIcon.png" icon, the same way as the
                             // scripts header.
-                            int selectedNodes = RoboPolicesTreeNodes.Where(x => x.Icon == "UncheckedIcon.png").Count();
+                            int selectedNodes = RoboPolicesTreeNodes.Where(x => x.Icon == "CheckIcon.png").Count();
                             RoboPolicesMainNode.Name = "Robo Trader Policies (" + selectedNodes + " selected)";
                         }
                     }
@@ -149,9 +149,9 @@ namespace Backoffice_Mobile.ViewsModels.Polices
                     {
                         if (CopierPolicesMainNode != null)
                         {
-                            // Counts nodes by the "UncheckedIcon.png" icon, the same way as the
+                            // Counts nodes by the "CheckIcon.png" icon, the same way as the
                             // scripts header.
-                            int selectedNodes = CopierPolicesTreeNodes.Where(x => x.Icon == "UncheckedIcon.png").Count();
+                            int selectedNodes = CopierPolicesTreeNodes.Where(x => x.Icon == "CheckIcon.png").Count();
                             CopierPolicesMainNode.Name = "Copier Policies (" + selectedNodes + " selected)";
                         }
                     }
@@ -160,9 +160,9 @@ namespace Backoffice_Mobile.ViewsModels.Polices
                     {
                         if (AgentPolicesMainNode != null)
                         {
-                            // Counts nodes by the "UncheckedIcon.png" icon, the same way as the
+                            // Counts nodes by the "CheckIcon.png" icon, the same way as the
                             // scripts header.
-                            int selectedNodes = AgentPolicesTreeNodes.Where(x => x.Icon == "UncheckedIcon.png").Count();
+                            int selectedNodes = AgentPolicesTreeNodes.Where(x => x.Icon == "CheckIcon.png").Count();
                             AgentPolicesMainNode.Name = "Agent Policies (" + selectedNodes + " selected)";
                         }
                     }
@@ -243,9 +243,9 @@ namespace Backoffice_Mobile.ViewsModels.Polices
                 /// </summary>
                 public void BindScriptsPolices()
                 {
-                    // Runs on a worker thread and returns at once. The collection is assigned, and
-                    // then filled, off the UI thread, and callers are not told when it finishes.
-                    Task.Run(() =>
+                    // Queued on the UI thread and returns at once. The collection is assigned, and
+                    // then filled, on the UI thread, and callers are not told when it finishes.
+                    Device.BeginInvokeOnMainThread(() =>
                     {
                         // The empty collection is assigned before filling, so the view sees nodes
                         // added one by one, and the catch below can always clear it.
@@ -321,9 +321,9 @@ namespace Backoffice_Mobile.ViewsModels.Polices
                 /// </summary>
                 public void BindRoboPolices()
                 {
-                    // Runs on a worker thread and fills the assigned collection as it goes. On
+                    // Runs on the UI thread and fills the assigned collection as it goes. On
                     // failure the collection is cleared and an alert is shown.
-                    Task.Run(() =>
+                    Device.BeginInvokeOnMainThread(() =>
                     {
                         RoboPolicesTreeNodes = new ObservableCollection<TreeNodeItem>();
 
@@ -355,9 +355,9 @@ namespace Backoffice_Mobile.ViewsModels.Polices
                 /// </summary>
                 public void BindCopierPolices()
                 {
-                    // Runs on a worker thread and fills the assigned collection as it goes. On
+                    // Runs on the UI thread and fills the assigned collection as it goes. On
                     // failure the collection is cleared and an alert is shown.
-                    Task.Run(() =>
+                    Device.BeginInvokeOnMainThread(() =>
                     {
                         CopierPolicesTreeNodes = new ObservableCollection<TreeNodeItem>();
 
@@ -389,9 +389,9 @@ namespace Backoffice_Mobile.ViewsModels.Polices
                 /// </summary>
                 public void BindAgentPolices()
                 {
-                    // Runs on a worker thread and fills the assigned collection as it goes. On
+                    // Runs on the UI thread and fills the assigned collection as it goes. On
                     // failure the collection is cleared and an alert is shown.
-                    Task.Run(() =>
+                    Device.BeginInvokeOnMainThread(() =>
                     {
                         AgentPolicesTreeNodes = new ObservableCollection<TreeNodeItem>();
 
