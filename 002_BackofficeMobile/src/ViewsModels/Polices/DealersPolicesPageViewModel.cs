@@ -88,8 +88,8 @@ namespace Backoffice_Mobile.ViewsModels.Polices
                     {
                         // There is no null check here, unlike in the client view model. Both
                         // ScriptsPolicesMainNode and the filled tree must exist before this is
-                        // called. It counts nodes with the "UncheckedIcon.png" icon.
-                        int selectedNodes = ScriptsPolicesTreeNodes.Where(x => x.Icon == "UncheckedIcon.png").Count();
+                        // called. It counts nodes with the "CheckIcon.png" icon.
+                        int selectedNodes = ScriptsPolicesTreeNodes.Where(x => x.Icon == "CheckIcon.png").Count();
                         ScriptsPolicesMainNode.Name = "Scripts Policies (" + selectedNodes + " selected)";
                     }
 
@@ -139,8 +139,8 @@ namespace Backoffice_Mobile.ViewsModels.Polices
                 /// </summary>
                 public void BindScriptsPolices()
                 {
-                    // Runs on a worker thread and fills the assigned collection in place from
-                    // DealerScriptPolicies. On failure the collection is cleared and an alert is
+                    // Runs on a worker thread, builds the list from DealerScriptPolicies and
+                    // assigns it once. On failure the collection is cleared and an alert is
                     // shown.
                     Task.Run(() =>
                     {
@@ -149,6 +149,7 @@ namespace Backoffice_Mobile.ViewsModels.Polices
                         try
                         {
                             TreeNodeItem item;
+                            ObservableCollection<TreeNodeItem> tempScriptsPolicesTreeNodes = new ObservableCollection<TreeNodeItem>();
 
                             foreach (var row in CurrentInstance.CurrentServer.DealerScriptPolicies.Values)
                             {
@@ -158,8 +159,9 @@ namespace Backoffice_Mobile.ViewsModels.Polices
                                 item.Name = row.ScriptName;
                                 item.Icon = row.Selected ? "CheckIcon.png" : "UncheckedIcon.png";
                                 item.CheckState = row.Selected ? CheckBoxState.Checked : CheckBoxState.Unchecked;
-                                ScriptsPolicesTreeNodes.Add(item);
+                                tempScriptsPolicesTreeNodes.Add(item);
                             }
+                            ScriptsPolicesTreeNodes = tempScriptsPolicesTreeNodes;
                         }
                         catch (Exception ex)
                         {
