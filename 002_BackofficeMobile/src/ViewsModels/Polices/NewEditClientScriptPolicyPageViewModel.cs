@@ -246,7 +246,7 @@ public ObservableCollection<CommissionType_Enum> OpenCommTypes
         public string PolicyName
         {
             get => _PolicyName;
-            set => _PolicyName = value;
+            set => SetAndNotify(ref _PolicyName, value);
         }
 
         public bool IsPolicyNameEnabled
@@ -314,7 +314,7 @@ public ObservableCollection<CommissionType_Enum> OpenCommTypes
             Dictionary<PolicyParameter_Enum, string> PolicyChanges = new Dictionary<PolicyParameter_Enum, string>();
             foreach (var policy in PolicyDetails)
             {
-                var oldValue = ScriptsPolicyDetails.GetStringProperty(policy.Key);
+                var oldValue = ScriptsPolicyDetails?.GetStringProperty(policy.Key);
                 // A row still holding the "keep old value" tag gets the stored value written back
                 // and never counts as a change.
                 if (policy.Value.Equals(KnownWords.DontChangeParameterTag))
@@ -387,10 +387,10 @@ public ObservableCollection<CommissionType_Enum> OpenCommTypes
                     IsBrokerCommission = "True",
                     Name = PolicyName,
                     PolicyGroup = SelectedParentPolicy.Id.ToString(),
-                    AccountManagerId = PolicyDetails.FirstOrDefault(p => char.Equals(p.Key, ClientScriptPolicyParameter_Enum.ACCMGRID)).Value,
-                    AllowNegativeBalance = PolicyDetails.FirstOrDefault(p => char.Equals(p.Key, ClientScriptPolicyParameter_Enum.ALLOWNEGATIVEBAL)).Value,
-                    CloseOnStopOut = PolicyDetails.FirstOrDefault(p => char.Equals(p.Key, ClientScriptPolicyParameter_Enum.CLOSEONSTOPOUT)).Value,
-                    DescriptionFromParent = PolicyDetails.FirstOrDefault(p => char.Equals(p.Key, ClientScriptPolicyParameter_Enum.DESCRIPTION)).Value
+                    AccountManagerId = PolicyDetails.FirstOrDefault(p => p.Key.ToString() == ClientScriptPolicyParameter_Enum.ACCMGRID.ToString())?.Value,
+                    AllowNegativeBalance = PolicyDetails.FirstOrDefault(p => p.Key.ToString() == ClientScriptPolicyParameter_Enum.ALLOWNEGATIVEBAL.ToString())?.Value,
+                    CloseOnStopOut = PolicyDetails.FirstOrDefault(p => p.Key.ToString() == ClientScriptPolicyParameter_Enum.CLOSEONSTOPOUT.ToString())?.Value,
+                    DescriptionFromParent = PolicyDetails.FirstOrDefault(p => p.Key.ToString() == ClientScriptPolicyParameter_Enum.DESCRIPTION.ToString())?.Value
                 };
 
                 // Sending Request ;) 
