@@ -190,7 +190,8 @@ namespace Backoffice_Mobile.ViewsModels
                         High = _ref.High,
                         Low = _ref.Low,
                         Time = ApplicationManager.FormatSystemDateTime(_ref.Time, DateTimeFormat_Enum.TimeOnly, Format_Enum.FromServer, false,
-                                false)
+                                false),
+                        IsVisible = (!ApplicationManager.ContainsKey(PreferenceKeys.VisibleScriptsKey) || ApplicationManager.GetPreference(PreferenceKeys.VisibleScriptsKey).Trim().Split(',').Contains($"{_ref.Id}"))
                     });
                 }
             }
