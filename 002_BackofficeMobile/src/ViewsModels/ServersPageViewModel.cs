@@ -155,11 +155,18 @@ namespace Backoffice_Mobile.ViewsModels
 
                     ApplicationManager.viewModelLocator.LoginViewModel.SelectedServer = _selectedItem;
 
-                    // Navigation runs on a task and is not awaited, so the setter returns at once
-                    // and any navigation exception is not observed here.
-                    Task.Run(async () =>
+                    // Navigation is queued on the main thread and is not awaited, so the setter returns
+                    // at once; any navigation exception is passed to the exception handler.
+                    Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await Shell.Current.GoToAsync("..", true);
+                        try
+                        {
+                            await Shell.Current.GoToAsync("..", true);
+                        }
+                        catch (Exception ex)
+                        {
+                            ApplicationManager.HandleException(ex);
+                        }
                     });
                 }
             }
