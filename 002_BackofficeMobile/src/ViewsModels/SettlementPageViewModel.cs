@@ -463,6 +463,7 @@ namespace Backoffice_Mobile.ViewsModels
                 {
                     this._FromBeginningChecked = value;                    
                     Notify("FromBeginningChecked");
+                    Notify("FromDateEnabled");
                 }
             }
             public bool TillNowChecked
@@ -472,6 +473,7 @@ namespace Backoffice_Mobile.ViewsModels
                 {
                     this._TillNowChecked = value;                    
                     Notify("TillNowChecked");
+                    Notify("ToDateEnabled");
                 }
             }
             /// <summary>
@@ -501,8 +503,8 @@ namespace Backoffice_Mobile.ViewsModels
                 }
             }
             /// <summary>
-            /// Read-only and worked out from FromBeginningChecked. It is notified only from the
-            /// FromDate setter, not when the checkbox changes.
+            /// Read-only and worked out from FromBeginningChecked. It is notified from the
+            /// FromDate setter and when the checkbox changes.
             /// </summary>
             public bool FromDateEnabled
             {
@@ -515,8 +517,8 @@ namespace Backoffice_Mobile.ViewsModels
                 }
             }
             /// <summary>
-            /// Read-only and worked out from TillNowChecked. It is notified only from the ToDate
-            /// setter, not when the checkbox changes.
+            /// Read-only and worked out from TillNowChecked. It is notified from the ToDate
+            /// setter and when the checkbox changes.
             /// </summary>
             public bool ToDateEnabled
             {
