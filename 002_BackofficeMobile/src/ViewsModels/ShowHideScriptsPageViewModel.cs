@@ -50,8 +50,11 @@ namespace Backoffice_Mobile.ViewsModels
         {
             try
             {
-                // Only flips the flag; no item's Checked state is changed here.
+                // Flips the flag and applies it to every item's Checked state.
                 SelectAll = !SelectAll;
+                if (Items != null)
+                    foreach (var item in Items)
+                        item.Checked = SelectAll;
             }
             catch (Exception ex)
             {
