@@ -31,7 +31,7 @@ namespace Backoffice_Mobile.ViewsModels
 
             /// <summary>
             /// Only wires the submit command. The display values come in later through the
-            /// write-only setters below.
+            /// properties below.
             /// </summary>
             public TransactionSuccessPageViewModel() : base()
             {
@@ -49,11 +49,12 @@ namespace Backoffice_Mobile.ViewsModels
             #region Getters&Setters
 
                 /// <summary>
-                /// Write-only: the value reaches the view only through the "IconSource" change
+                /// The value reaches the view through the "IconSource" change
                 /// notification.
                 /// </summary>
                 public string IconSource
                 {
+                    get => _IconSource;
                     set
                     {
                         _IconSource = value;
@@ -62,11 +63,12 @@ namespace Backoffice_Mobile.ViewsModels
                 }
 
                 /// <summary>
-                /// Write-only: the value reaches the view only through the "Message" change
+                /// The value reaches the view through the "Message" change
                 /// notification.
                 /// </summary>
                 public string Message
                 {
+                    get => _Message;
                     set
                     {
                         _Message = value;
@@ -76,11 +78,12 @@ namespace Backoffice_Mobile.ViewsModels
 
 
                 /// <summary>
-                /// Write-only: the value reaches the view only through the "PreMessage" change
+                /// The value reaches the view through the "PreMessage" change
                 /// notification.
                 /// </summary>
                 public string PreMessage
                 {
+                    get => _PreMessage;
                     set
                     {
                         _PreMessage = value;
