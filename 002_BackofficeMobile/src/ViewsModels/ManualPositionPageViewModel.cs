@@ -429,7 +429,8 @@ namespace Backoffice_Mobile.ViewsModels
                             {
                                 foreach (NewManualPositionResult row in response.Data)
                                 {
-                                    message += " " + row.Message + ".";
+                                    if (!string.IsNullOrWhiteSpace(row.Message))
+                                        message += " " + row.Message + ".";
                                 }
                             }
                             // A successful response that carries any row message is shown as that
