@@ -31,10 +31,10 @@ namespace Backoffice_Mobile.Views
                 {
                     base.OnQueryChanged(oldValue, newValue);
 
-                    // The first change arrives with a null old value, so it is ignored and the
-                    // full lists bound from XAML stay in place; later clears arrive as an empty
-                    // string and reach the reset branch below.
-                    if (oldValue == null) return;
+                    // A first change from a null old value to no text is ignored and the full
+                    // lists bound from XAML stay in place; the first letter typed filters, and
+                    // later clears arrive as an empty string and reach the reset branch below.
+                    if (oldValue == null && string.IsNullOrEmpty(newValue)) return;
 
                     if (!string.IsNullOrEmpty(newValue))
                     {

@@ -29,9 +29,9 @@ namespace Backoffice_Mobile.Views
                 {
                     base.OnQueryChanged(oldValue, newValue);
 
-                    // A null old value makes the method return before filtering, leaving
-                    // ItemsSource untouched.
-                    if (oldValue == null)
+                    // A null old value with no new text makes the method return before filtering,
+                    // leaving ItemsSource untouched; the first letter typed filters.
+                    if (oldValue == null && string.IsNullOrEmpty(newValue))
                     {
                         return;
                     }

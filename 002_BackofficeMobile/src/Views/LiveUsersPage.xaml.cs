@@ -117,9 +117,9 @@ namespace Backoffice_Mobile.Views
                 {
                     base.OnQueryChanged(oldValue, newValue);
 
-                    // The first change, from a null query, is ignored, so only later edits filter
-                    // or restore the list.
-                    if (oldValue == null) return;
+                    // The first change, from a null query to no text, is ignored; the first letter
+                    // typed and later edits filter or restore the list.
+                    if (oldValue == null && string.IsNullOrEmpty(newValue)) return;
 
                     // With a null or empty collection, ItemsSource is left as it is.
                     if (ApplicationManager.viewModelLocator.LiveUsersViewModel.LiveUsersDictionary != null && ApplicationManager.viewModelLocator.LiveUsersViewModel.LiveUsersDictionary.Count() > 0)

@@ -35,9 +35,9 @@ namespace Backoffice_Mobile.Views
                 {
                     base.OnQueryChanged(oldValue, newValue);
 
-                    // A null old value means the query has never been set, so the first change,
-                    // typically from null to the initial text, leaves the list untouched.
-                    if (oldValue == null)
+                    // A null old value means the query has never been set, so a first change to no
+                    // text leaves the list untouched; the first letter typed filters it.
+                    if (oldValue == null && string.IsNullOrEmpty(newValue))
                         return;
 
                     // With no dictionary or no entries, the list keeps whatever source it already

@@ -127,10 +127,10 @@ namespace Backoffice_Mobile.Views
                 {
                     base.OnQueryChanged(oldValue, newValue);
 
-                    // A null old value is the first query callback, so it leaves the list as
-                    // bound. Every later change, including clearing the box, resets or filters
-                    // ItemsSource.
-                    if (oldValue == null)
+                    // A null old value with no new text is the first query callback, so it leaves
+                    // the list as bound. Every other change, including the first letter typed and
+                    // clearing the box, resets or filters ItemsSource.
+                    if (oldValue == null && string.IsNullOrEmpty(newValue))
                         return;
 
                     // With no visible items at all, ItemsSource is left untouched, so a filter
