@@ -1,9 +1,12 @@
 using System.Collections;
+using System.Diagnostics;
 using System.Linq;
 using Backoffice_Mobile.Classes;
 using Backoffice_Mobile.Items;
 using Backoffice_Mobile.Views;
 using Backoffice_Mobile.ViewsModels;
+using Newtonsoft.Json;
+using StackExchange.Redis;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.StandIn;
 using Xunit;
@@ -91,9 +94,12 @@ namespace Backoffice_Mobile.Tests
         {
             Head.LogIn();
             var forex = ApplicationManager.GetScriptByName("Forex").Id;
+            ApplicationManager.SetPreference(PreferenceKeys.VisibleScriptsKey, null);
 
             Head.Publish("dealers_reflection", new { functionToken = 30, affectedId = forex, data = new { id = 901, name = "NZDUSD", currencyTypeId = 1, parentId = forex, decimalDigits = 5 } });
             Assert.True(Head.WaitFor(() => Quotes.ScriptItems.ContainsKey(901)));
+            Head.Ui(Quotes.BindVisibleQuotes);
+            Assert.True(Quotes.VisibleScriptItems.ContainsKey(901));
 
             Head.Publish("messageQueue", new[] { new { ID = 901, Bid = 0.61m, Ask = 0.62m, High = 0.63m, Low = 0.6m } });
             Assert.True(Head.WaitFor(() => Quotes.ScriptItems[901].Ask == 0.62m));
@@ -101,12 +107,46 @@ namespace Backoffice_Mobile.Tests
             Assert.True(Head.WaitFor(() => Quotes.ScriptItems[901].Ask == 0.64m));
             Assert.Equal(0.61m, Quotes.ScriptItems[901].Bid);
             Assert.Equal(0.63m, Quotes.ScriptItems[901].High);
+            Head.Publish("messageQueue", new[] { new { ID = 901, Bid = 0m, Ask = 0.6101m, High = 0m, Low = 0m } });
+            Assert.True(Head.WaitFor(() => Quotes.ScriptItems[901].Spread == 10));
 
             Head.Publish("dealers_reflection", new { functionToken = 31, affectedId = 901, data = new { id = 901, name = "NZDUSD", currencyTypeId = 1, parentId = forex, decimalDigits = 4, description = "Kiwi" } });
             Assert.True(Head.WaitFor(() => ApplicationManager.Scripts[901].Description == "Kiwi"));
 
             Head.Publish("dealers_reflection", new { functionToken = 32, affectedId = 901 });
             Assert.True(Head.WaitFor(() => !ApplicationManager.Scripts.ContainsKey(901) && !Quotes.ScriptItems.ContainsKey(901)));
+        }
+
+        [Fact]
+        public void Quotes_arrive_when_redis_comes_up_after_the_login()
+        {
+            Head.LoginPage();
+            var broker = ApplicationManager.SelectedBroker;
+            var redisUrl = broker.RedisURL;
+            broker.RedisURL = "127.0.0.1:6390";
+            Process redis = null;
+            try
+            {
+                Head.LogIn();
+                redis = Process.Start(new ProcessStartInfo("redis-server") { ArgumentList = { "--bind", "127.0.0.1", "--port", "6390", "--save", "", "--appendonly", "no" }, RedirectStandardOutput = true });
+                using var late = ConnectionMultiplexer.Connect("127.0.0.1:6390,abortConnect=false");
+                var eurusd = Row("EURUSD");
+                var quote = JsonConvert.SerializeObject(new[] { new { ID = eurusd.Id, Bid = 0m, Ask = 7.5m, High = 0m, Low = 0m } });
+
+                Assert.True(Head.WaitFor(() =>
+                {
+                    if (late.IsConnected)
+                    {
+                        late.GetSubscriber().Publish(RedisChannel.Literal("messageQueue"), quote);
+                    }
+                    return eurusd.Ask == 7.5m;
+                }, 30));
+            }
+            finally
+            {
+                broker.RedisURL = redisUrl;
+                redis?.Kill();
+            }
         }
     }
 }

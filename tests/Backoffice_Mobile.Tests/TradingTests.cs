@@ -132,6 +132,8 @@ namespace Backoffice_Mobile.Tests
             Assert.True(live.Zip(live.Skip(1), (a, b) => a.Id > b.Id).All(x => x));
 
             var search = Shell.GetSearchHandler(Head.Page);
+            Head.Ui(() => { search.Query = null; search.Query = newest.TicketOrderId.ToString(); });
+            Assert.All(((IEnumerable)list.ItemsSource).Cast<LiveTransactionItem>(), x => Assert.Contains(newest.TicketOrderId.ToString(), x.TicketOrderId.ToString()));
             Head.Ui(() => { search.Query = ""; search.Query = newest.TicketOrderId.ToString(); });
             Assert.Contains(newest, ((IEnumerable)list.ItemsSource).Cast<LiveTransactionItem>());
             Head.Ui(() => list.NotifyRowTapped(0, null));
@@ -139,9 +141,11 @@ namespace Backoffice_Mobile.Tests
 
             var count = live.Count;
             Head.Publish("transactions_log_reflection", new { data = new { id = 999999, userId = 999, trxLogTransTypeId = 5, trxLogActionTypeId = 1, amount = 1 } });
-            Head.Publish("transactions_log_reflection", new { data = new { id = 999998, userId = 120, trxLogTransTypeId = 5, trxLogActionTypeId = 1, amount = 1 } });
+            Head.Publish("transactions_log_reflection", new { data = new { id = 999998, userId = 120, trxLogTransTypeId = 5, trxLogActionTypeId = 1, amount = 1, openCommission = 2 } });
             Assert.True(Head.WaitFor(() => live.Count == count + 1));
             Assert.Equal(120, live.First().UserId);
+            Assert.Equal("Server", live.First().FormattedCreatedById);
+            Assert.StartsWith("-2", live.First().FormattedOpenCommission);
         }
 
         [Fact]
