@@ -108,7 +108,7 @@ namespace Backoffice_Mobile.Redis
             Type type = message.GetType();
             Action<long, Message> action;
             if (_callCache.TryGetValue(type, out action))
-                action((long)affectedId, message);
+                action(affectedId, message);
             else
                 throw new UnsupportedMessageType(type?.Name);
         }
@@ -206,7 +206,7 @@ namespace Backoffice_Mobile.Redis
             try
             {
                 // One prices message carries a whole batch of quotes.
-                DisposableList<QuoteRef> quotesEvent = (DisposableList<QuoteRef>)ApplicationManager._ArkFactory.ExctractReflection<DisposableList<QuoteRef>>(message);
+                DisposableList<QuoteRef> quotesEvent = ApplicationManager._ArkFactory.ExctractReflection<DisposableList<QuoteRef>>(message);
                 if (quotesEvent != null)
                 {
                     // Quotes are dispatched concurrently, so an OnMessage(long, QuoteRef) handler
@@ -254,18 +254,18 @@ namespace Backoffice_Mobile.Redis
                     {
                         case Reflections_Enum.Login_Client_Office:
                         case Reflections_Enum.Login_Dealer_Department:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<LiveUser>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<LiveUser>>(redisValue).Data;
                             break;
                         case Reflections_Enum.Update_Client_Office:
                         case Reflections_Enum.Update_Dealer_Department:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<UpdateUserRef>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<UpdateUserRef>>(redisValue).Data;
                             break;
                         case Reflections_Enum.Update_Dealer_Generic_Policy:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<DealerGenericPolicy>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<DealerGenericPolicy>>(redisValue).Data;
                             break;
                         case Reflections_Enum.Create_Client_Office:
                         case Reflections_Enum.Create_Dealer_Department:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<User>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<User>>(redisValue).Data;
                             break;
                         case Reflections_Enum.Delete_Client_Office:
                             // Delete events carry no payload of their own; the handler receives a
@@ -284,28 +284,28 @@ namespace Backoffice_Mobile.Redis
                             break;
                         case Reflections_Enum.Logout_Client_Office:
                         case Reflections_Enum.Logout_Dealer_Department:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<UserLogoutRef>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<UserLogoutRef>>(redisValue).Data;
                             break;
                         case Reflections_Enum.Disconnect_Client_Office:
                         case Reflections_Enum.Disconnect_Dealer_Department:
                         case Reflections_Enum.Disconnect_Inside_Client_Office:
                         case Reflections_Enum.Disconnect_Inside_Dealer_Department:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<UserDisconnectRef>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<UserDisconnectRef>>(redisValue).Data;
                             break;
                         case Reflections_Enum.Update_SpaceStation_Setting:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<UpdateSpaceStationRef>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<UpdateSpaceStationRef>>(redisValue).Data;
                             break;
                         case Reflections_Enum.User_Liquidated:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<AccountLiquidatedRef>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<AccountLiquidatedRef>>(redisValue).Data;
                             break;
                         case Reflections_Enum.Transfer_Client_Office:
                         case Reflections_Enum.Transfer_Dealer_Department:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<TransferRef>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<TransferRef>>(redisValue).Data;
                             break;
                         case Reflections_Enum.New_Currency:
                         case Reflections_Enum.Update_Currency:
                         case Reflections_Enum.Copy_Currency:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<Script>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<Script>>(redisValue).Data;
                             break;
                         case Reflections_Enum.Delete_Currency:
                             msg = new Message
@@ -314,33 +314,33 @@ namespace Backoffice_Mobile.Redis
                             };
                             break;
                         case Reflections_Enum.Transfer_Currency:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<TransferScriptRef>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<TransferScriptRef>>(redisValue).Data;
                             break;
                         case Reflections_Enum.Announce_Note:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<AnnounceNoteRef>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<AnnounceNoteRef>>(redisValue).Data;
                             break;
                         case Reflections_Enum.Manual_Open_Position:
                         case Reflections_Enum.New_Market:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<NewMarketRef>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<NewMarketRef>>(redisValue).Data;
                             break;
                         case Reflections_Enum.Update_Open_Position:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<UpdateNewMarketRef>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<UpdateNewMarketRef>>(redisValue).Data;
                             break;
                         case Reflections_Enum.Delete_Open_Position:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<DeleteNewMarketRef>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<DeleteNewMarketRef>>(redisValue).Data;
                             break;
                         case Reflections_Enum.Manual_Close_Position:
                         case Reflections_Enum.Close_Market:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<ManualCloseMarketRef>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<ManualCloseMarketRef>>(redisValue).Data;
                             break;
                         case Reflections_Enum.Update_Close_Position:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<UpdateCloseMarketRef>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<UpdateCloseMarketRef>>(redisValue).Data;
                             break;
                         case Reflections_Enum.Delete_Close_Position:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<DeleteCloseMarketRef>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<DeleteCloseMarketRef>>(redisValue).Data;
                             break;
                         case Reflections_Enum.Close_Market_By_Hedge:
-                            msg = (Message)(ApplicationManager._ArkFactory.ExctractReflection<Row<CloseMarketByHedgeRef>>(redisValue).Data);
+                            msg = ApplicationManager._ArkFactory.ExctractReflection<Row<CloseMarketByHedgeRef>>(redisValue).Data;
                             break;
                     }
                     if (msg != null)

@@ -913,10 +913,9 @@ namespace Backoffice_Mobile.BLL.Factory
                     return;
 
                 // A manual close takes the amount off the open summary and adds the same amount to
-                // the closed summary at the open price. OpenPrice is cast to decimal to match the
-                // summary signature.
-                ApplicationManager.viewModelLocator?.OpenedSummaryViewModel?.AddUpdateOpenSummaryRecord(affectedId, _ref.PosType, _ref.CurrencyId, _ref.CloseAmount, (decimal)_ref.OpenPrice, TrxLogAction_Enum._Delete);
-                ApplicationManager.viewModelLocator?.ClosedSummaryViewModel?.AddUpdateClosedSummaryRecord(affectedId, _ref.PosType, _ref.CurrencyId, _ref.CloseAmount, (decimal)_ref.OpenPrice, _ref.ClosePrice, _ref.RefCurrencyClosePrice, TrxLogAction_Enum._New);
+                // the closed summary at the open price.
+                ApplicationManager.viewModelLocator?.OpenedSummaryViewModel?.AddUpdateOpenSummaryRecord(affectedId, _ref.PosType, _ref.CurrencyId, _ref.CloseAmount, _ref.OpenPrice, TrxLogAction_Enum._Delete);
+                ApplicationManager.viewModelLocator?.ClosedSummaryViewModel?.AddUpdateClosedSummaryRecord(affectedId, _ref.PosType, _ref.CurrencyId, _ref.CloseAmount, _ref.OpenPrice, _ref.ClosePrice, _ref.RefCurrencyClosePrice, TrxLogAction_Enum._New);
             }
             catch (Exception e)
             {
