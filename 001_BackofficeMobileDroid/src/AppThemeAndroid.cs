@@ -16,7 +16,7 @@ namespace Backoffice_Mobile.Droid
             {
                 dictionaries.Remove(old);
             }
-            dictionaries.Add(theme == App.Theme.Light ? new LightTheme() : (ResourceDictionary)new DarkTheme());
+            dictionaries.Add(theme == App.Theme.Light ? new LightTheme() : new DarkTheme());
         }
     }
 }

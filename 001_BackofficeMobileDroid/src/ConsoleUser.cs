@@ -289,7 +289,7 @@ namespace Backoffice_Mobile.Droid
         /// </summary>
         private static string Rows(ListView list)
         {
-            var items = (list.ItemsSource as IEnumerable)?.Cast<object>().ToList() ?? new List<object>();
+            var items = list.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
             var lines = new List<string> { $"list {list.StyleId} ({items.Count} rows)" };
             foreach (var (item, index) in items.Take(40).Select((item, index) => (item, index)))
             {
