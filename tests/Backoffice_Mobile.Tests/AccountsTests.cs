@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Linq;
 using Backoffice_Mobile.Classes;
 using Backoffice_Mobile.Items;
@@ -38,8 +37,8 @@ namespace Backoffice_Mobile.Tests
             var search = Shell.GetSearchHandler(page);
             Head.Ui(() => { search.Query = ""; search.Query = "b"; search.Query = "branch"; });
 
-            Assert.Equal(new long[] { 111, 112 }, ((IEnumerable)clients.ItemsSource).Cast<UserItem>().Select(u => u.Id).OrderBy(x => x));
-            Assert.Empty((IEnumerable)dealers.ItemsSource);
+            Assert.Equal(new long[] { 111, 112 }, clients.ItemsSource.Cast<UserItem>().Select(u => u.Id).OrderBy(x => x));
+            Assert.Empty(dealers.ItemsSource);
         }
 
         [Fact]
@@ -121,9 +120,9 @@ namespace Backoffice_Mobile.Tests
             var search = Shell.GetSearchHandler(Head.Page);
             var name = ApplicationManager.Users[123].FirstName;
             Head.Ui(() => { search.Query = ""; search.Query = name.Substring(0, 1); search.Query = name; });
-            Assert.All(((IEnumerable)list.ItemsSource).Cast<LiveUserItem>(), u => Assert.Contains(name, u.DisplayText));
+            Assert.All(list.ItemsSource.Cast<LiveUserItem>(), u => Assert.Contains(name, u.DisplayText));
             Head.Ui(() => list.NotifyRowTapped(0, null));
-            Assert.True(((IEnumerable)list.ItemsSource).Cast<LiveUserItem>().First().IsExpanded);
+            Assert.True(list.ItemsSource.Cast<LiveUserItem>().First().IsExpanded);
 
             Send(9, 122, new { redisKey = "s-122" });
             Send(14, 123, new { redisKey = "s-123" });

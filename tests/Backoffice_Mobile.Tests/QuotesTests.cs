@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Diagnostics;
 using System.Linq;
 using Backoffice_Mobile.Classes;
@@ -36,7 +35,7 @@ namespace Backoffice_Mobile.Tests
 
             var search = Shell.GetSearchHandler(page);
             Head.Ui(() => { search.Query = ""; search.Query = "E"; search.Query = "eur"; });
-            var shown = ((IEnumerable)list.ItemsSource).Cast<ScriptItem>().ToList();
+            var shown = list.ItemsSource.Cast<ScriptItem>().ToList();
             Assert.Equal(new[] { "EURJPY", "EURUSD" }, shown.Select(x => x.Name).OrderBy(x => x));
 
             HeadlessPlatform.ActionSheetAnswers.Enqueue("Details");
@@ -72,7 +71,7 @@ namespace Backoffice_Mobile.Tests
             var list = Head.Page.FindByName<ListView>("ShowHideScriptsListView");
 
             Head.Ui(() => Head.Page.FindByName<SearchBar>("ShowHideScriptsSearchBar").Text = "metals");
-            Assert.Equal(new[] { "XAGUSD", "XAUUSD" }, ((IEnumerable)list.ItemsSource).Cast<ShowHideScriptItem>().Select(x => x.Name));
+            Assert.Equal(new[] { "XAGUSD", "XAUUSD" }, list.ItemsSource.Cast<ShowHideScriptItem>().Select(x => x.Name));
             Head.Ui(() => ((IMenuItemController)Head.Page.ToolbarItems[0]).Activate());
             Assert.All(showHide.Items.Where(x => x.ParentName == "Metals"), x => Assert.True(x.Checked));
             Head.Ui(() => list.NotifyRowTapped(0, null));

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Linq;
 using System.Windows.Input;
 using Backoffice_Mobile.Classes;
@@ -48,7 +47,7 @@ namespace Backoffice_Mobile.Tests
         static void Shows<TPage>(ListView list)
         {
             Assert.IsType<TPage>(Head.Page);
-            var rows = ((IEnumerable)list.ItemsSource).Cast<object>().ToList();
+            var rows = list.ItemsSource.Cast<object>().ToList();
             Assert.NotEmpty(rows);
             Assert.EndsWith($"({rows.Count})", Head.Page.Title);
             Head.Ui(() => list.NotifyRowTapped(0, null));

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Linq;
 using Backoffice_Mobile.Classes;
 using Backoffice_Mobile.Items;
@@ -35,9 +34,9 @@ namespace Backoffice_Mobile.Tests
 
             var search = Shell.GetSearchHandler(page);
             Head.Ui(() => { search.Query = ""; search.Query = row.CurrencyName.Substring(0, 1); search.Query = row.CurrencyName.ToLower(); });
-            Assert.Contains(row, ((IEnumerable)list.ItemsSource).Cast<ClosedSummaryItem>());
+            Assert.Contains(row, list.ItemsSource.Cast<ClosedSummaryItem>());
             Head.Ui(() => list.NotifyRowTapped(0, null));
-            Assert.True(((IEnumerable)list.ItemsSource).Cast<ClosedSummaryItem>().First().IsExpanded);
+            Assert.True(list.ItemsSource.Cast<ClosedSummaryItem>().First().IsExpanded);
 
             Head.Ui(() => ((IMenuItemController)page.ToolbarItems[0]).Activate());
             var period = (SpeceficPeriodPageViewModel)Head.Page.BindingContext;

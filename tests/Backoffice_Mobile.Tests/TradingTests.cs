@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Concurrent;
 using System.Linq;
 using Backoffice_Mobile.BLL.Results;
@@ -84,7 +83,7 @@ namespace Backoffice_Mobile.Tests
             var opened = Vm.OpenedSummaryViewModel.OpenedSummaryDictionary;
             var before = opened.ContainsKey(eurusd.Id) ? opened[eurusd.Id].BuyAmountsFirst : 0;
             var list = Head.Find<ListView>("QoutesListView");
-            var row = ((IEnumerable)list.ItemsSource).Cast<ScriptItem>().ToList().FindIndex(x => x.Id == eurusd.Id);
+            var row = list.ItemsSource.Cast<ScriptItem>().ToList().FindIndex(x => x.Id == eurusd.Id);
             // The feed keeps moving the ask: every ask the script holds from here on is kept.
             var asks = new ConcurrentQueue<string>();
             eurusd.AskChanged += (s, e) => asks.Enqueue(eurusd.Ask.ToString());
@@ -133,11 +132,11 @@ namespace Backoffice_Mobile.Tests
 
             var search = Shell.GetSearchHandler(Head.Page);
             Head.Ui(() => { search.Query = null; search.Query = newest.TicketOrderId.ToString(); });
-            Assert.All(((IEnumerable)list.ItemsSource).Cast<LiveTransactionItem>(), x => Assert.Contains(newest.TicketOrderId.ToString(), x.TicketOrderId.ToString()));
+            Assert.All(list.ItemsSource.Cast<LiveTransactionItem>(), x => Assert.Contains(newest.TicketOrderId.ToString(), x.TicketOrderId.ToString()));
             Head.Ui(() => { search.Query = ""; search.Query = newest.TicketOrderId.ToString(); });
-            Assert.Contains(newest, ((IEnumerable)list.ItemsSource).Cast<LiveTransactionItem>());
+            Assert.Contains(newest, list.ItemsSource.Cast<LiveTransactionItem>());
             Head.Ui(() => list.NotifyRowTapped(0, null));
-            Assert.True(((IEnumerable)list.ItemsSource).Cast<LiveTransactionItem>().First().IsExpanded);
+            Assert.True(list.ItemsSource.Cast<LiveTransactionItem>().First().IsExpanded);
 
             var count = live.Count;
             Head.Publish("transactions_log_reflection", new { data = new { id = 999999, userId = 999, trxLogTransTypeId = 5, trxLogActionTypeId = 1, amount = 1 } });
@@ -162,7 +161,7 @@ namespace Backoffice_Mobile.Tests
 
             var search = Shell.GetSearchHandler(Head.Page);
             Head.Ui(() => { search.Query = ""; search.Query = "E"; search.Query = "eurusd"; });
-            Assert.Equal(new[] { row }, ((IEnumerable)list.ItemsSource).Cast<OpenedSummaryItem>());
+            Assert.Equal(new[] { row }, list.ItemsSource.Cast<OpenedSummaryItem>());
             Head.Ui(() => list.NotifyRowTapped(0, null));
             Assert.True(row.IsExpanded);
             var totalsShown = summary.TotalIsVisible;
