@@ -6,6 +6,7 @@ using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.StandIn;
 using Xunit;
+using static Backoffice_Mobile.Classes.Enums;
 
 namespace Backoffice_Mobile.Tests
 {
@@ -16,7 +17,7 @@ namespace Backoffice_Mobile.Tests
     {
         static ViewModelLocator Vm => ApplicationManager.viewModelLocator;
 
-        static void Send(int token, long affectedId, object data = null) => Head.Publish("dealers_reflection", new { functionToken = token, affectedId, data });
+        static void Send(Reflections_Enum token, long affectedId, object data = null) => Head.Publish("dealers_reflection", new { functionToken = token, affectedId, data });
 
         static AccountsPage Accounts()
         {
@@ -47,17 +48,17 @@ namespace Backoffice_Mobile.Tests
             Head.LogIn();
             var clients = Vm.AccountsViewModel.ClientsDictionary;
 
-            Send(1, 111, new { id = 130, parentId = 111, userType = 1, firstName = "Nina", lastName = "New", accountId = 130 });
+            Send(Reflections_Enum.Create_Client_Office, 111, new { id = 130, parentId = 111, userType = UsersTypes_Enum.Client, firstName = "Nina", lastName = "New", accountId = 130 });
             Assert.True(Head.WaitFor(() => clients.ContainsKey(130) && clients[130].DisplayText.Contains("Nina New")));
-            Send(3, 130, new { id = 130, userType = 1, firstName = "Nora" });
+            Send(Reflections_Enum.Update_Client_Office, 130, new { id = 130, userType = UsersTypes_Enum.Client, firstName = "Nora" });
             Assert.True(Head.WaitFor(() => clients[130].DisplayText.Contains("Nora New")));
-            Send(18, 130, new { newParentId = 112 });
+            Send(Reflections_Enum.Transfer_Client_Office, 130, new { newParentId = 112 });
             Assert.True(Head.WaitFor(() => ApplicationManager.Users[130].ParentId == 112));
-            Send(5, 130);
+            Send(Reflections_Enum.Delete_Client_Office, 130);
             Assert.True(Head.WaitFor(() => !clients.ContainsKey(130) && !ApplicationManager.Users.ContainsKey(130)));
 
             // Moved under a parent outside the tree: the office and its clients leave it.
-            Send(18, 112, new { newParentId = 9999 });
+            Send(Reflections_Enum.Transfer_Client_Office, 112, new { newParentId = 9999 });
             Assert.True(Head.WaitFor(() => !clients.ContainsKey(112) && !clients.ContainsKey(122)));
         }
 
@@ -72,7 +73,7 @@ namespace Backoffice_Mobile.Tests
             policy["canSeeOnlineSessionScreen"] = false;
             policy["canSeeReportLoginHistory"] = false;
 
-            Send(29, ApplicationManager.appUser.DealerGenericPolicy.Id, policy);
+            Send(Reflections_Enum.Update_Dealer_Generic_Policy, ApplicationManager.appUser.DealerGenericPolicy.Id, policy);
 
             Assert.True(Head.WaitFor(() => !Vm.AppShellViewModel.LiveUsersVisibility));
             Assert.EndsWith($": {ApplicationManager.Stars} {ApplicationManager.Stars}", Vm.AccountsViewModel.ClientsDictionary[120].DisplayText);
@@ -80,7 +81,7 @@ namespace Backoffice_Mobile.Tests
             Assert.DoesNotContain(Vm.ReportsViewModel.ReportsTypes, r => r.Type == Enums.Reports_Enum.Login_History);
 
             // Given back, the policy brings the report back.
-            Send(29, ApplicationManager.appUser.DealerGenericPolicy.Id, original);
+            Send(Reflections_Enum.Update_Dealer_Generic_Policy, ApplicationManager.appUser.DealerGenericPolicy.Id, original);
             Assert.True(Head.WaitFor(() => Vm.ReportsViewModel.ReportsTypes.Any(r => r.Type == Enums.Reports_Enum.Login_History)));
         }
 
@@ -90,15 +91,15 @@ namespace Backoffice_Mobile.Tests
             Head.LogIn();
             var me = ApplicationManager.appUser.Id;
 
-            Send(34, 102, new { noteSubject = "Not for me", noteBody = "-" });
-            Send(34, me, new { noteSubject = "Desk", noteBody = "Close early today" });
+            Send(Reflections_Enum.Announce_Note, 102, new { noteSubject = "Not for me", noteBody = "-" });
+            Send(Reflections_Enum.Announce_Note, me, new { noteSubject = "Desk", noteBody = "Close early today" });
             Assert.True(Head.WaitFor(() => HeadlessPlatform.Alerts.Any(a => a.Title == "Desk" && a.Message == "Close early today")));
             Assert.DoesNotContain(HeadlessPlatform.Alerts, a => a.Title == "Not for me");
 
-            Send(59, 120, new { userId = 120, userLiquidationPoint = 45.5m });
+            Send(Reflections_Enum.User_Liquidated, 120, new { userId = 120, userLiquidationPoint = 45.5m });
             Assert.True(Head.WaitFor(() => HeadlessPlatform.Alerts.Any(a => a.Title == "User Liquidated" && a.Message.EndsWith("has been liquidated at point (45.5)"))));
 
-            Send(63, 0, new { key = "amountscalevalue", value = "4" });
+            Send(Reflections_Enum.Update_SpaceStation_Setting, 0, new { key = "amountscalevalue", value = "4" });
             Assert.True(Head.WaitFor(() => ApplicationManager.appUser.AmountScaleValue == 4));
         }
 
@@ -108,11 +109,11 @@ namespace Backoffice_Mobile.Tests
             Head.LogIn();
             Head.Menu("Live Users");
 
-            Send(7, 122, new { userId = 122, redisKey = "s-122", ipAddress = "10.1.1.1", deviceType = "web" });
-            Send(7, 123, new { userId = 123, redisKey = "s-123", ipAddress = "10.1.1.2", deviceType = "web" });
-            Send(7, 999, new { userId = 999, redisKey = "s-999", ipAddress = "10.1.1.3", deviceType = "web" });
+            Send(Reflections_Enum.Login_Client_Office, 122, new { userId = 122, redisKey = "s-122", ipAddress = "10.1.1.1", deviceType = "web" });
+            Send(Reflections_Enum.Login_Client_Office, 123, new { userId = 123, redisKey = "s-123", ipAddress = "10.1.1.2", deviceType = "web" });
+            Send(Reflections_Enum.Login_Client_Office, 999, new { userId = 999, redisKey = "s-999", ipAddress = "10.1.1.3", deviceType = "web" });
             Assert.True(Head.WaitFor(() => Head.LiveUsers(live => live.Any(u => u.RedisKey == "s-122") && live.Any(u => u.RedisKey == "s-123"))));
-            Send(7, 122, new { userId = 122, redisKey = "s-122", ipAddress = "10.9.9.9", deviceType = "web" });
+            Send(Reflections_Enum.Login_Client_Office, 122, new { userId = 122, redisKey = "s-122", ipAddress = "10.9.9.9", deviceType = "web" });
             Assert.True(Head.WaitFor(() => Head.LiveUsers(live => live.Single(u => u.RedisKey == "s-122").IpAddress == "10.9.9.9")));
             Assert.DoesNotContain(Head.LiveUsers(live => live.ToList()), u => u.RedisKey == "s-999");
 
@@ -124,8 +125,8 @@ namespace Backoffice_Mobile.Tests
             Head.Ui(() => list.NotifyRowTapped(0, null));
             Assert.True(list.ItemsSource.Cast<LiveUserItem>().First().IsExpanded);
 
-            Send(9, 122, new { redisKey = "s-122" });
-            Send(14, 123, new { redisKey = "s-123" });
+            Send(Reflections_Enum.Logout_Client_Office, 122, new { redisKey = "s-122" });
+            Send(Reflections_Enum.Disconnect_Client_Office, 123, new { redisKey = "s-123" });
             Assert.True(Head.WaitFor(() => Head.LiveUsers(live => !live.Any(u => u.RedisKey == "s-122" || u.RedisKey == "s-123"))));
         }
     }

@@ -9,6 +9,7 @@ using StackExchange.Redis;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.StandIn;
 using Xunit;
+using static Backoffice_Mobile.Classes.Enums;
 
 namespace Backoffice_Mobile.Tests
 {
@@ -95,7 +96,7 @@ namespace Backoffice_Mobile.Tests
             var forex = ApplicationManager.GetScriptByName("Forex").Id;
             ApplicationManager.SetPreference(PreferenceKeys.VisibleScriptsKey, null);
 
-            Head.Publish("dealers_reflection", new { functionToken = 30, affectedId = forex, data = new { id = 901, name = "NZDUSD", currencyTypeId = 1, parentId = forex, decimalDigits = 5 } });
+            Head.Publish("dealers_reflection", new { functionToken = Reflections_Enum.New_Currency, affectedId = forex, data = new { id = 901, name = "NZDUSD", currencyTypeId = ScriptType_Enum.Script, parentId = forex, decimalDigits = 5 } });
             Assert.True(Head.WaitFor(() => Quotes.ScriptItems.ContainsKey(901)));
             Head.Ui(Quotes.BindVisibleQuotes);
             Assert.True(Quotes.VisibleScriptItems.ContainsKey(901));
@@ -109,10 +110,10 @@ namespace Backoffice_Mobile.Tests
             Head.Publish("messageQueue", new[] { new { ID = 901, Bid = 0m, Ask = 0.6101m, High = 0m, Low = 0m } });
             Assert.True(Head.WaitFor(() => Quotes.ScriptItems[901].Spread == 10));
 
-            Head.Publish("dealers_reflection", new { functionToken = 31, affectedId = 901, data = new { id = 901, name = "NZDUSD", currencyTypeId = 1, parentId = forex, decimalDigits = 4, description = "Kiwi" } });
+            Head.Publish("dealers_reflection", new { functionToken = Reflections_Enum.Update_Currency, affectedId = 901, data = new { id = 901, name = "NZDUSD", currencyTypeId = ScriptType_Enum.Script, parentId = forex, decimalDigits = 4, description = "Kiwi" } });
             Assert.True(Head.WaitFor(() => ApplicationManager.Scripts[901].Description == "Kiwi"));
 
-            Head.Publish("dealers_reflection", new { functionToken = 32, affectedId = 901 });
+            Head.Publish("dealers_reflection", new { functionToken = Reflections_Enum.Delete_Currency, affectedId = 901 });
             Assert.True(Head.WaitFor(() => !ApplicationManager.Scripts.ContainsKey(901) && !Quotes.ScriptItems.ContainsKey(901)));
         }
 

@@ -5,6 +5,7 @@ using Backoffice_Mobile.ViewsModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.StandIn;
 using Xunit;
+using static Backoffice_Mobile.Classes.Enums;
 
 namespace Backoffice_Mobile.Tests
 {
@@ -33,7 +34,7 @@ namespace Backoffice_Mobile.Tests
             Assert.True(Head.WaitFor(() => ApplicationManager.appUser.ClientScriptsPoliciesDicc.Count > 0 && ApplicationManager.appUser.AgentCommissionPoliciesDicc.Count > 0));
 
             // Subscribed: a client's login published by the back office reaches Live Users.
-            Head.Publish("dealers_reflection", new { functionToken = 7, affectedId = 121, data = new { userId = 121, redisKey = "session-of-121", ipAddress = "10.0.0.9", deviceType = "web", loginTime = "2024-03-09 10:00:00" } });
+            Head.Publish("dealers_reflection", new { functionToken = Reflections_Enum.Login_Client_Office, affectedId = 121, data = new { userId = 121, redisKey = "session-of-121", ipAddress = "10.0.0.9", deviceType = "web", loginTime = "2024-03-09 10:00:00" } });
             Assert.True(Head.WaitFor(() => Head.LiveUsers(live => live.Any(u => u.RedisKey == "session-of-121"))));
         }
 
@@ -137,7 +138,7 @@ namespace Backoffice_Mobile.Tests
         {
             Head.LogIn();
 
-            Head.Publish("dealers_reflection", new { functionToken = 15, affectedId = ApplicationManager.appUser.Id, data = new { redisKey = ApplicationManager.appUser.RedisKey } });
+            Head.Publish("dealers_reflection", new { functionToken = Reflections_Enum.Disconnect_Dealer_Department, affectedId = ApplicationManager.appUser.Id, data = new { redisKey = ApplicationManager.appUser.RedisKey } });
 
             Assert.True(Head.WaitFor(() => ApplicationManager.appUser == null && Head.Page is LoginPage));
             Assert.True(Head.WaitFor(() => Head.Messages.LastToast == "Session Has Expired"));

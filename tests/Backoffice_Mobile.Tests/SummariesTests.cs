@@ -7,6 +7,7 @@ using Backoffice_Mobile.ViewsModels;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xunit;
+using static Backoffice_Mobile.Classes.Enums;
 
 namespace Backoffice_Mobile.Tests
 {
@@ -79,28 +80,28 @@ namespace Backoffice_Mobile.Tests
             decimal Shut() => Closed.ClosedSummaryDictionary.ContainsKey(id) ? Closed.ClosedSummaryDictionary[id].BuyAmountsFirst : 0;
             var open = Open();
             var shut = Shut();
-            void Send(int token, object data) => Head.Publish("dealers_reflection", new { functionToken = token, affectedId = 121, data });
-            object Close(decimal amount) => new { openTicketId = 1, closeTicketId = 2, closeAmount = amount, closePrice = 1.28m, refCurrencyClosePrice = 1m, userId = 121, currencyId = id, posType = 1, openPrice = 1 };
+            void Send(Reflections_Enum token, object data) => Head.Publish("dealers_reflection", new { functionToken = token, affectedId = 121, data });
+            object Close(decimal amount) => new { openTicketId = 1, closeTicketId = 2, closeAmount = amount, closePrice = 1.28m, refCurrencyClosePrice = 1m, userId = 121, currencyId = id, posType = NewPosition_Enum.Buy, openPrice = 1 };
 
-            Send(35, new { ticketId = 1, posCurrencyId = id, posAmount = 3m, posPrice = 1.27m, posType = 1, userId = 121 });
+            Send(Reflections_Enum.Manual_Open_Position, new { ticketId = 1, posCurrencyId = id, posAmount = 3m, posPrice = 1.27m, posType = NewPosition_Enum.Buy, userId = 121 });
             Assert.True(Head.WaitFor(() => Open() == open + 3));
-            Send(36, new { ticketId = 1, posCurrencyId = id, oldPosAmount = 3m, newPosAmount = 5m, oldPosPrice = 1.27m, newPosPrice = 1.27m, oldPosType = 1, newPosType = 1, userId = 121 });
+            Send(Reflections_Enum.Update_Open_Position, new { ticketId = 1, posCurrencyId = id, oldPosAmount = 3m, newPosAmount = 5m, oldPosPrice = 1.27m, newPosPrice = 1.27m, oldPosType = NewPosition_Enum.Buy, newPosType = NewPosition_Enum.Buy, userId = 121 });
             Assert.True(Head.WaitFor(() => Open() == open + 5));
-            Send(38, Close(1));
+            Send(Reflections_Enum.Manual_Close_Position, Close(1));
             Assert.True(Head.WaitFor(() => Open() == open + 4 && Shut() == shut + 1));
-            Send(39, new { openTicketId = 1, closeTicketId = 2, oldCloseAmount = 1m, newCloseAmount = 2m, oldClosePrice = 1.28m, newClosePrice = 1.28m, userId = 121, currencyId = id, posType = 1, openPrice = 1.27m });
+            Send(Reflections_Enum.Update_Close_Position, new { openTicketId = 1, closeTicketId = 2, oldCloseAmount = 1m, newCloseAmount = 2m, oldClosePrice = 1.28m, newClosePrice = 1.28m, userId = 121, currencyId = id, posType = NewPosition_Enum.Buy, openPrice = 1.27m });
             Assert.True(Head.WaitFor(() => Open() == open + 3 && Shut() == shut + 2));
-            Send(40, Close(2));
+            Send(Reflections_Enum.Delete_Close_Position, Close(2));
             Assert.True(Head.WaitFor(() => Open() == open + 5 && Shut() == shut));
-            Send(43, new { userId = 121, currencyId = id, posType1 = 1, posType2 = 2, closeAmountTicketId1 = 1m, closeAmountTicketId2 = 1m, openPrice1 = 1.27m, openPrice2 = 1.27m, closePriceTicketId1 = 1.28m, closePriceTicketId2 = 1.28m });
+            Send(Reflections_Enum.Close_Market_By_Hedge, new { userId = 121, currencyId = id, posType1 = NewPosition_Enum.Buy, posType2 = NewPosition_Enum.Sell, closeAmountTicketId1 = 1m, closeAmountTicketId2 = 1m, openPrice1 = 1.27m, openPrice2 = 1.27m, closePriceTicketId1 = 1.28m, closePriceTicketId2 = 1.28m });
             Assert.True(Head.WaitFor(() => Open() == open + 4 && Shut() == shut + 1));
-            var replayed = JsonConvert.SerializeObject(new { functionToken = 38, affectedId = 121, data = Close(1) });
-            Send(37, new { ticketId = 1, currencyId = id, posType = 1, posOpenAmount = 3m, openPrice = 1.27m, deleteCloseMarketingReflections = new[] { replayed } });
+            var replayed = JsonConvert.SerializeObject(new { functionToken = Reflections_Enum.Manual_Close_Position, affectedId = 121, data = Close(1) });
+            Send(Reflections_Enum.Delete_Open_Position, new { ticketId = 1, currencyId = id, posType = NewPosition_Enum.Buy, posOpenAmount = 3m, openPrice = 1.27m, deleteCloseMarketingReflections = new[] { replayed } });
             Assert.True(Head.WaitFor(() => Open() == open && Shut() == shut + 2));
 
             // A position of a user outside the tree changes nothing.
-            Head.Publish("dealers_reflection", new { functionToken = 35, affectedId = 999, data = new { posCurrencyId = id, posAmount = 7m, posPrice = 1.27m, posType = 1, userId = 999 } });
-            Head.Publish("dealers_reflection", new { functionToken = 38, affectedId = 121, data = Close(0) });
+            Head.Publish("dealers_reflection", new { functionToken = Reflections_Enum.Manual_Open_Position, affectedId = 999, data = new { posCurrencyId = id, posAmount = 7m, posPrice = 1.27m, posType = NewPosition_Enum.Buy, userId = 999 } });
+            Head.Publish("dealers_reflection", new { functionToken = Reflections_Enum.Manual_Close_Position, affectedId = 121, data = Close(0) });
             Assert.True(Head.WaitFor(() => Closed.ClosedSummaryDictionary[id].Deals > 0));
             Assert.Equal(open, Open());
         }

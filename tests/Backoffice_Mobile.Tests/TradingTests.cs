@@ -9,6 +9,7 @@ using dotMorten.Xamarin.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.StandIn;
 using Xunit;
+using static Backoffice_Mobile.Classes.Enums;
 
 namespace Backoffice_Mobile.Tests
 {
@@ -139,8 +140,8 @@ namespace Backoffice_Mobile.Tests
             Assert.True(list.ItemsSource.Cast<LiveTransactionItem>().First().IsExpanded);
 
             var count = live.Count;
-            Head.Publish("transactions_log_reflection", new { data = new { id = 999999, userId = 999, trxLogTransTypeId = 5, trxLogActionTypeId = 1, amount = 1 } });
-            Head.Publish("transactions_log_reflection", new { data = new { id = 999998, userId = 120, trxLogTransTypeId = 5, trxLogActionTypeId = 1, amount = 1, openCommission = 2 } });
+            Head.Publish("transactions_log_reflection", new { data = new { id = 999999, userId = 999, trxLogTransTypeId = TrxLogTransTypes_Enum._Money, trxLogActionTypeId = TrxLogAction_Enum._New, amount = 1 } });
+            Head.Publish("transactions_log_reflection", new { data = new { id = 999998, userId = 120, trxLogTransTypeId = TrxLogTransTypes_Enum._Money, trxLogActionTypeId = TrxLogAction_Enum._New, amount = 1, openCommission = 2 } });
             Assert.True(Head.WaitFor(() => live.Count == count + 1));
             Assert.Equal(120, live.First().UserId);
             Assert.Equal("Server", live.First().FormattedCreatedById);
