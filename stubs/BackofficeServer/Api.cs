@@ -255,7 +255,7 @@ public sealed partial class Store
 
     static object Basic(Policy p) => new { id = p.Id, policyName = p.PolicyName };
 
-    /// <summary>A7: dealer/policy/{platform}/{id}; platform 2 Dealer, 1 Client.</summary>
+    /// <summary>dealer/policy/{platform}/{id}; platform 2 Dealer, 1 Client.</summary>
     public object GenericPolicy(int platform, long id) => platform switch
     {
         2 => Policies.DealerGeneric.FirstOrDefault(p => p.Id == id) is { } d ? DealerPolicyOut(d) : throw new ApiError(404, $"Unknown dealer generic policy {id}"),
@@ -263,7 +263,7 @@ public sealed partial class Store
         _ => throw new ApiError(400, $"Invalid platform {platform}"),
     };
 
-    /// <summary>A11/A13: generic policies of a platform, with details when withDetail=True.</summary>
+    /// <summary>Generic policies of a platform, with details when withDetail=True.</summary>
     public List<object> GenericPolicies(int platform, bool detail) => platform switch
     {
         2 => Policies.DealerGeneric.Select(p => detail ? DealerPolicyOut(p) : Basic(p)).ToList(),
@@ -271,7 +271,6 @@ public sealed partial class Store
         _ => throw new ApiError(400, $"Invalid platform {platform}"),
     };
 
-    /// <summary>A12/A14.</summary>
     public List<object> CurrencyPolicies(int platform) => platform switch
     {
         2 => Policies.DealerCurrency.Select(Basic).ToList(),
@@ -412,7 +411,7 @@ public sealed partial class Store
 
     // ---- trading ----
 
-    /// <summary>T2: one row per close of the node's subtree in the window; the app sums them per script and counts them as deals.</summary>
+    /// <summary>One row per close of the node's subtree in the window; the app sums them per script and counts them as deals.</summary>
     public List<object> ClosedSummary(Session s, long node, Req q)
     {
         var scope = Scope(s, node);
@@ -425,7 +424,7 @@ public sealed partial class Store
                 }).ToList();
     }
 
-    /// <summary>T3: one row per open position of the node's subtree with its remaining amount, as Manual_Open_Position adds one.</summary>
+    /// <summary>One row per open position of the node's subtree with its remaining amount, as Manual_Open_Position adds one.</summary>
     public List<object> OpenedSummary(Session s, long node)
     {
         var scope = Scope(s, node);
@@ -449,7 +448,7 @@ public sealed partial class Store
             }).ToList();
     }
 
-    /// <summary>T6: a row per Client under each of userIds (none = the whole visible tree).</summary>
+    /// <summary>A row per Client under each of userIds (none = the whole visible tree).</summary>
     public List<object> Finance(Session s, Req q)
     {
         var totals = q.Bool("withTotals", true);
@@ -470,7 +469,7 @@ public sealed partial class Store
         }).ToList();
     }
 
-    /// <summary>T1: the user's figures; for an Office the sum over its clients.</summary>
+    /// <summary>The user's figures; for an Office the sum over its clients.</summary>
     public object UserFinancials(Session s, long node)
     {
         var u = s.Company.UserById(node)!;
@@ -492,7 +491,7 @@ public sealed partial class Store
     static JsonElement.ArrayEnumerator Forms(JsonElement body, string name) =>
         Req.P(body, name) is { ValueKind: JsonValueKind.Array } a && a.GetArrayLength() > 0 ? a.EnumerateArray() : throw new ApiError(400, $"No {name} in the request");
 
-    /// <summary>A8. Data holds a {"message"} row for each refused form only: the app shows any row, even an empty one, as an error.</summary>
+    /// <summary>Data holds a {"message"} row for each refused form only.</summary>
     public List<object> MoneyTransaction(Session s, JsonElement body, string ip, Bus bus)
     {
         var refused = new List<object>();
@@ -520,7 +519,7 @@ public sealed partial class Store
         return null;
     }
 
-    /// <summary>T4, the same reply convention as A8.</summary>
+    /// <summary>The same reply convention as MoneyTransaction.</summary>
     public List<object> ManualPosition(Session s, JsonElement body, string ip, Bus bus)
     {
         var refused = new List<object>();

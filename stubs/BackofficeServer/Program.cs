@@ -40,7 +40,7 @@ app.MapGet("/serials/mobilecompanies.json", () => Locked(() => Results.Json(stor
 
 var gw = app.MapGroup("/apigateway");
 
-// L1: the only call without a token
+// The only call without a token
 gw.MapPost("/login/api/v1/login", async (HttpContext c) =>
 {
     var b = await Req.Body(c);
@@ -69,35 +69,35 @@ async Task<IResult> W(HttpContext c, Func<Session, System.Text.Json.JsonElement,
 }
 object Named(List<Policy> l) => l.Select(p => new { id = p.Id, policyName = p.PolicyName }).ToList();
 
-login.MapDelete("/logout", (HttpContext c) => R(c, (s, _) => { store.Logout(s, bus); return null; }));                            // L2
+login.MapDelete("/logout", (HttpContext c) => R(c, (s, _) => { store.Logout(s, bus); return null; }));
 
-adm.MapGet("/currencyType", (HttpContext c) => R(c, (_, _) => new object[] { new { id = 1, name = "Script" }, new { id = 2, name = "Group" } })); // A1
-adm.MapGet("/user/get/live/users", (HttpContext c) => R(c, (s, _) => store.LiveUsers(s)));                                        // A2
-adm.MapGet("/user/{userId:long}/transactionLogs", (HttpContext c, long userId) => R(c, (s, q) => store.TrxLogs(s, userId, q)));  // A3, A4
-adm.MapGet("/user", (HttpContext c) => R(c, (s, _) => store.UsersOf(s)));                                                        // A5
-adm.MapGet("/currency", (HttpContext c) => R(c, (_, _) => store.ScriptsOut()));                                                  // A6
-adm.MapGet("/dealer/policy/{platform:int}/{policyId:long}", (HttpContext c, int platform, long policyId) => R(c, (_, _) => store.GenericPolicy(platform, policyId))); // A7
-adm.MapPost("/money/transaction", Task<IResult> (HttpContext c) => W(c, (s, b) => store.MoneyTransaction(s, b, Req.Ip(c), bus)));             // A8
-adm.MapGet("/report/money/transaction/{userId:long}", (HttpContext c, long userId) => R(c, (s, q) => store.MoneyReport(s, userId, q)));  // A9
-adm.MapGet("/report/users/details/{userId:long}", (HttpContext c, long userId) => R(c, (s, _) => store.UsersDetails(s, userId)));       // A10
-adm.MapGet("/dealer/policy/{platform:int}", (HttpContext c, int platform) => R(c, (_, q) => store.GenericPolicies(platform, q.Bool("withDetail", false)))); // A11, A13
-adm.MapGet("/currency/policy/{platform:int}", (HttpContext c, int platform) => R(c, (_, _) => store.CurrencyPolicies(platform))); // A12, A14
-adm.MapGet("/roboDealerPolicy", (HttpContext c) => R(c, (_, _) => Named(store.Policies.RoboDealer)));                            // A15
-adm.MapGet("/accountMirroringPolicy", (HttpContext c) => R(c, (_, _) => Named(store.Policies.AccountMirroring)));                // A16
-adm.MapGet("/agentCommissionPolicy", (HttpContext c) => R(c, (_, _) => Named(store.Policies.AgentCommission)));                  // A17
-adm.MapGet("/report/closed/positions/{userId:long}", (HttpContext c, long userId) => R(c, (s, q) => store.ClosedPositions(s, userId, q))); // A18
-adm.MapGet("/report/open/history/report/{userId:long}/{posType}", (HttpContext c, long userId, string posType) => R(c, (s, q) => store.OpenHistory(s, userId, posType, q))); // A19
-adm.MapGet("/report/orders/{userId:long}/{orderType}", (HttpContext c, long userId, string orderType) => R(c, (s, q) => store.OrdersReport(s, userId, orderType, q))); // A20
-adm.MapGet("/report/login/history/{userId:long}", (HttpContext c, long userId) => R(c, (s, q) => store.LoginHistory(s, userId, q)));        // A21
-adm.MapGet("/report/pending/open/positions/{userId:long}", (HttpContext c, long userId) => R(c, (s, q) => store.RoboOpenReport(s, userId, q)));  // A22
-adm.MapGet("/report/pending/closed/positions/{userId:long}", (HttpContext c, long userId) => R(c, (s, q) => store.RoboCloseReport(s, userId, q))); // A23
+adm.MapGet("/currencyType", (HttpContext c) => R(c, (_, _) => new object[] { new { id = 1, name = "Script" }, new { id = 2, name = "Group" } }));
+adm.MapGet("/user/get/live/users", (HttpContext c) => R(c, (s, _) => store.LiveUsers(s)));
+adm.MapGet("/user/{userId:long}/transactionLogs", (HttpContext c, long userId) => R(c, (s, q) => store.TrxLogs(s, userId, q)));
+adm.MapGet("/user", (HttpContext c) => R(c, (s, _) => store.UsersOf(s)));
+adm.MapGet("/currency", (HttpContext c) => R(c, (_, _) => store.ScriptsOut()));
+adm.MapGet("/dealer/policy/{platform:int}/{policyId:long}", (HttpContext c, int platform, long policyId) => R(c, (_, _) => store.GenericPolicy(platform, policyId)));
+adm.MapPost("/money/transaction", Task<IResult> (HttpContext c) => W(c, (s, b) => store.MoneyTransaction(s, b, Req.Ip(c), bus)));
+adm.MapGet("/report/money/transaction/{userId:long}", (HttpContext c, long userId) => R(c, (s, q) => store.MoneyReport(s, userId, q)));
+adm.MapGet("/report/users/details/{userId:long}", (HttpContext c, long userId) => R(c, (s, _) => store.UsersDetails(s, userId)));
+adm.MapGet("/dealer/policy/{platform:int}", (HttpContext c, int platform) => R(c, (_, q) => store.GenericPolicies(platform, q.Bool("withDetail", false))));
+adm.MapGet("/currency/policy/{platform:int}", (HttpContext c, int platform) => R(c, (_, _) => store.CurrencyPolicies(platform)));
+adm.MapGet("/roboDealerPolicy", (HttpContext c) => R(c, (_, _) => Named(store.Policies.RoboDealer)));
+adm.MapGet("/accountMirroringPolicy", (HttpContext c) => R(c, (_, _) => Named(store.Policies.AccountMirroring)));
+adm.MapGet("/agentCommissionPolicy", (HttpContext c) => R(c, (_, _) => Named(store.Policies.AgentCommission)));
+adm.MapGet("/report/closed/positions/{userId:long}", (HttpContext c, long userId) => R(c, (s, q) => store.ClosedPositions(s, userId, q)));
+adm.MapGet("/report/open/history/report/{userId:long}/{posType}", (HttpContext c, long userId, string posType) => R(c, (s, q) => store.OpenHistory(s, userId, posType, q)));
+adm.MapGet("/report/orders/{userId:long}/{orderType}", (HttpContext c, long userId, string orderType) => R(c, (s, q) => store.OrdersReport(s, userId, orderType, q)));
+adm.MapGet("/report/login/history/{userId:long}", (HttpContext c, long userId) => R(c, (s, q) => store.LoginHistory(s, userId, q)));
+adm.MapGet("/report/pending/open/positions/{userId:long}", (HttpContext c, long userId) => R(c, (s, q) => store.RoboOpenReport(s, userId, q)));
+adm.MapGet("/report/pending/closed/positions/{userId:long}", (HttpContext c, long userId) => R(c, (s, q) => store.RoboCloseReport(s, userId, q)));
 
-trd.MapGet("/userFinancials/{userId:long}", (HttpContext c, long userId) => R(c, (s, _) => store.UserFinancials(s, userId)));            // T1
-trd.MapGet("/user/{userId:long}/closedSummary", (HttpContext c, long userId) => R(c, (s, q) => store.ClosedSummary(s, userId, q)));      // T2
-trd.MapGet("/user/{userId:long}/openedSummary", (HttpContext c, long userId) => R(c, (s, _) => store.OpenedSummary(s, userId)));         // T3
-trd.MapPost("/trading/manual/new/market", Task<IResult> (HttpContext c) => W(c, (s, b) => store.ManualPosition(s, b, Req.Ip(c), bus)));             // T4
-trd.MapGet("/report/open/positions/{userId:long}/{posType}", (HttpContext c, long userId, string posType) => R(c, (s, q) => store.OpenPositions(s, userId, posType, q))); // T5
-trd.MapGet("/report/finance", (HttpContext c) => R(c, (s, q) => store.Finance(s, q)));                                           // T6
+trd.MapGet("/userFinancials/{userId:long}", (HttpContext c, long userId) => R(c, (s, _) => store.UserFinancials(s, userId)));
+trd.MapGet("/user/{userId:long}/closedSummary", (HttpContext c, long userId) => R(c, (s, q) => store.ClosedSummary(s, userId, q)));
+trd.MapGet("/user/{userId:long}/openedSummary", (HttpContext c, long userId) => R(c, (s, _) => store.OpenedSummary(s, userId)));
+trd.MapPost("/trading/manual/new/market", Task<IResult> (HttpContext c) => W(c, (s, b) => store.ManualPosition(s, b, Req.Ip(c), bus)));
+trd.MapGet("/report/open/positions/{userId:long}/{posType}", (HttpContext c, long userId, string posType) => R(c, (s, q) => store.OpenPositions(s, userId, posType, q)));
+trd.MapGet("/report/finance", (HttpContext c) => R(c, (s, q) => store.Finance(s, q)));
 
 app.MapFallback((HttpContext c) => Fail(404, $"Not found: {c.Request.Method} {c.Request.Path}"));
 
