@@ -11,7 +11,7 @@ using static Backoffice_Mobile.Classes.Enums;
 namespace Backoffice_Mobile.Tests
 {
     /// <summary>
-    /// J10 accounts and J13 live users, with the user, session and policy reflections.
+    /// Accounts and live users, with the user, session and policy reflections.
     /// </summary>
     public class AccountsTests
     {

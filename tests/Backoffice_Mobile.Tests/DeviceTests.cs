@@ -11,7 +11,7 @@ using Xunit;
 namespace Backoffice_Mobile.Tests
 {
     /// <summary>
-    /// J15 about, J17 the connection banner, and the settings page's theme switch.
+    /// About, the connection banner, and the settings page's theme switch.
     /// </summary>
     public class DeviceTests
     {

@@ -14,7 +14,7 @@ using static Backoffice_Mobile.Classes.Enums;
 namespace Backoffice_Mobile.Tests
 {
     /// <summary>
-    /// J4 quotes, J5 show/hide scripts, J6 script details, and the script reflections.
+    /// Quotes, show/hide scripts, script details, and the script reflections.
     /// </summary>
     public class QuotesTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace Backoffice_Mobile.Tests
 {
     /// <summary>
-    /// J14: each report from its filter view on the Reports page to its result page.
+    /// Each report from its filter view on the Reports page to its result page.
     /// </summary>
     public class ReportsTests
     {

@@ -10,7 +10,7 @@ using static Backoffice_Mobile.Classes.Enums;
 namespace Backoffice_Mobile.Tests
 {
     /// <summary>
-    /// J1 login, J2 choose broker, J3 logout: the session's start and end.
+    /// Login, choosing a broker, logout: the session's start and end.
     /// </summary>
     public class SessionTests
     {

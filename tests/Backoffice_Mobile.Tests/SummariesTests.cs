@@ -12,7 +12,7 @@ using static Backoffice_Mobile.Classes.Enums;
 namespace Backoffice_Mobile.Tests
 {
     /// <summary>
-    /// J9 the closed summary and its period, and the position reflections that move amounts
+    /// The closed summary and its period, and the position reflections that move amounts
     /// between the opened and the closed summary.
     /// </summary>
     public class SummariesTests

@@ -14,8 +14,8 @@ using static Backoffice_Mobile.Classes.Enums;
 namespace Backoffice_Mobile.Tests
 {
     /// <summary>
-    /// J11 money transaction, J7 manual open position, and what they reach: J12 live transactions
-    /// and J8 the opened summary.
+    /// Money transaction, manual open position, and what they reach: live transactions and the
+    /// opened summary.
     /// </summary>
     public class TradingTests
     {
