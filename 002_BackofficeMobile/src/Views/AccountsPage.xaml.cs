@@ -16,7 +16,7 @@ namespace Backoffice_Mobile.Views
         {
             InitializeComponent();
         }
-        #region _18_Open_Creation_of_Deal_Form_on_Accounts_Tap
+        #region Open_Creation_of_Deal_Form_on_Accounts_Tap
         /// <summary>
         /// Nodes at levels 0, 1 and 2 all open the same popup; deeper nodes open nothing.
         /// </summary>
@@ -93,9 +93,9 @@ namespace Backoffice_Mobile.Views
 
             }
         }
-        #endregion _18_Open_Creation_of_Deal_Form_on_Accounts_Tap
+        #endregion Open_Creation_of_Deal_Form_on_Accounts_Tap
 
-        #region _17_Accounts_SearchBar_Text_Filter
+        #region Accounts_SearchBar_Text_Filter
         /// <summary>
         /// Each keystroke resets the tree to the full account tree, so the text itself does not
         /// filter anything here.
@@ -104,7 +104,7 @@ namespace Backoffice_Mobile.Views
         {
             TreeView.ItemsSource = _accounts.Tree_Account;
         }
-        #endregion _17_Accounts_SearchBar_Text_Filter
+        #endregion Accounts_SearchBar_Text_Filter
 
     }
 }

@@ -32,7 +32,7 @@ namespace Backoffice_Mobile.Views
 
 
 
-        #region _10_Refreshing_of_Data_when_Message_Tap
+        #region Refreshing_of_Data_when_Message_Tap
         /// <summary>
         /// Opens the popup for the tapped row's item; the popup receives null if the row holds a
         /// different type.
@@ -52,9 +52,9 @@ namespace Backoffice_Mobile.Views
             lstView.SelectedItem = null;
 
         }
-        #endregion _10_Refreshing_of_Data_when_Message_Tap
+        #endregion Refreshing_of_Data_when_Message_Tap
 
-        #region _4_SearchBar_Text_Filter
+        #region SearchBar_Text_Filter
         /// <summary>
         /// SearchBar addded to filter the data based upon search text.
         /// Invoked after the changing text in search and filters the matched group contents in the list.
@@ -92,9 +92,9 @@ namespace Backoffice_Mobile.Views
             }
         }
 
-        #endregion _4_SearchBar_Text_Filter
+        #endregion SearchBar_Text_Filter
       
-        #region _22_Close_Summary_Liquidation
+        #region Close_Summary_Liquidation
         /// <summary>
         /// ClosedSummary Liquidation button click event
         /// </summary>
@@ -107,7 +107,7 @@ namespace Backoffice_Mobile.Views
             if (answer)
                 await _clsdevm.OnCloseSummaryLiquidationAsync();
         }
-        #endregion _22_Close_Summary_Liquidation
+        #endregion Close_Summary_Liquidation
 
     }
 }

@@ -32,7 +32,7 @@ namespace Backoffice_Mobile.Views
             InitializeComponent();
         }
 
-        #region _10_Refreshing_of_Data_when_Message_Tap
+        #region Refreshing_of_Data_when_Message_Tap
         /// <summary>
         /// The active tab picks the item type: index 0 is open positions, shown in a popup; index 1
         /// is orders, opened as a detail page.
@@ -80,9 +80,9 @@ namespace Backoffice_Mobile.Views
             ((ListView)sender).SelectedItem = null;
 
         }
-        #endregion _10_Refreshing_of_Data_when_Message_Tap
+        #endregion Refreshing_of_Data_when_Message_Tap
 
-        #region _4_SearchBar_Text_Filter
+        #region SearchBar_Text_Filter
         /// <summary>
         /// SearchBar addded to filter the data based upon search text.
         /// Invoked after the changing text in search and filters the matched group contents in the list.
@@ -160,7 +160,7 @@ namespace Backoffice_Mobile.Views
 
         }
 
-        #endregion _4_SearchBar_Text_Filter
+        #endregion SearchBar_Text_Filter
        
     }
 }
