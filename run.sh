@@ -24,5 +24,5 @@ for _ in $(seq 60); do curl -sf "$BACKOFFICE_BROKERS_URL" >/dev/null && break; s
 if [ "$1" = test ]; then
     dotnet test Backoffice_Mobile.sln --no-build -nologo --logger "console;verbosity=detailed"
 else
-    dotnet 001_BackofficeMobileDroid/bin/Debug/net10.0/Backoffice_Mobile.Droid.dll
+    dotnet Backoffice_Mobile.Droid/bin/Debug/net10.0/Backoffice_Mobile.Droid.dll
 fi
