@@ -3,8 +3,8 @@ using Newtonsoft.Json;
 namespace Backoffice_Mobile.BLL.Results
 {
 	/// <summary>
-	/// Current financial standing of an account. Unlike the history record, the liquidation fields
-	/// here are plain longs, not an enum and a decimal.
+	/// Current financial standing of an account. Unlike the history record, the liquidation type
+	/// here is a plain long, not an enum.
 	/// </summary>
 	public class GetFinancialStandingsResult : System.IDisposable
 	{
@@ -21,12 +21,8 @@ namespace Backoffice_Mobile.BLL.Results
         [JsonProperty("liquidationType")]
         public long LiquidationType { get; set; }
 
-        /// <summary>
-        /// A long, so a fractional liquidation point in the JSON cannot land here as a whole number
-        /// the way it would in the decimal field of the history record.
-        /// </summary>
         [JsonProperty("liquidationPoint")]
-        public long LiquidationPoint { get; set; }
+        public decimal LiquidationPoint { get; set; }
 
         [JsonProperty("ignoreLiquidation")]
         public bool IgnoreLiquidation { get; set; }
