@@ -645,7 +645,7 @@ namespace Backoffice_Mobile.Items
         }
 
         /// <summary>
-        /// Unsubscribes before disposing the script, so no name change reaches this row afterwards.
+        /// Unsubscribes from the script, so no name change reaches this row afterwards.
         /// The _disposed flag makes repeated calls do nothing. The finalizer path skips all of this
         /// and only sets the flag.
         /// </summary>
@@ -661,10 +661,8 @@ namespace Backoffice_Mobile.Items
                 if (script != null)
                 {
                     script.NameChanged -= Script_NameChanged;
-                    // This also disposes the Script instance taken from
-                    // ApplicationManager.Scripts, even though that shared entry is not removed
-                    // from the dictionary.
-                    script.Dispose();
+                    // The Script is the shared entry of ApplicationManager.Scripts, so it is only
+                    // let go here, not disposed.
                     script = null;
                 }
 

@@ -506,9 +506,8 @@ namespace Backoffice_Mobile.Items
                     script.BidChanged -= Script_BidChanged;
                     script.AskChanged -= Script_AskChanged;
                     script.NameChanged -= Script_NameChanged;
-                    // The row also disposes the instrument it looked up, then clears the field so
-                    // later calls skip this block.
-                    script.Dispose();
+                    // The instrument is the shared entry of ApplicationManager.Scripts, so the row
+                    // only clears the field, and later calls skip this block.
                     script = null;
                 }
             }
