@@ -80,8 +80,9 @@ namespace Backoffice_Mobile.Tests
             decimal Shut() => Closed.ClosedSummaryDictionary.ContainsKey(id) ? Closed.ClosedSummaryDictionary[id].BuyAmountsFirst : 0;
             var open = Open();
             var shut = Shut();
+            var avg = Closed.ClosedSummaryDictionary.ContainsKey(id) ? Closed.ClosedSummaryDictionary[id].BuyOpenAvgPrice : 0;
             void Send(Reflections_Enum token, object data) => Head.Publish("dealers_reflection", new { functionToken = token, affectedId = 121, data });
-            object Close(decimal amount) => new { openTicketId = 1, closeTicketId = 2, closeAmount = amount, closePrice = 1.28m, refCurrencyClosePrice = 1m, userId = 121, currencyId = id, posType = NewPosition_Enum.Buy, openPrice = 1 };
+            object Close(decimal amount) => new { openTicketId = 1, closeTicketId = 2, closeAmount = amount, closePrice = 1.28m, refCurrencyClosePrice = 1m, userId = 121, currencyId = id, posType = NewPosition_Enum.Buy, openPrice = 1.27m };
 
             Send(Reflections_Enum.Manual_Open_Position, new { ticketId = 1, posCurrencyId = id, posAmount = 3m, posPrice = 1.27m, posType = NewPosition_Enum.Buy, userId = 121 });
             Assert.True(Head.WaitFor(() => Open() == open + 3));
@@ -89,6 +90,7 @@ namespace Backoffice_Mobile.Tests
             Assert.True(Head.WaitFor(() => Open() == open + 5));
             Send(Reflections_Enum.Manual_Close_Position, Close(1));
             Assert.True(Head.WaitFor(() => Open() == open + 4 && Shut() == shut + 1));
+            Assert.Equal((shut * avg + 1.27m) / (shut + 1), Closed.ClosedSummaryDictionary[id].BuyOpenAvgPrice);
             Send(Reflections_Enum.Update_Close_Position, new { openTicketId = 1, closeTicketId = 2, oldCloseAmount = 1m, newCloseAmount = 2m, oldClosePrice = 1.28m, newClosePrice = 1.28m, userId = 121, currencyId = id, posType = NewPosition_Enum.Buy, openPrice = 1.27m });
             Assert.True(Head.WaitFor(() => Open() == open + 3 && Shut() == shut + 2));
             Send(Reflections_Enum.Delete_Close_Position, Close(2));

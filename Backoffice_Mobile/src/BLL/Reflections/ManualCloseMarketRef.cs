@@ -54,11 +54,8 @@ namespace Backoffice_Mobile.BLL.Reflections
         [JsonProperty("posType")]
         public NewPosition_Enum PosType { get; set; }
 
-        /// <summary>
-        /// Declared as long, so the JSON value must fit that type to deserialize.
-        /// </summary>
         [JsonProperty("openPrice")]
-        public long OpenPrice { get; set; }
+        public Decimal OpenPrice { get; set; }
 
         public void Dispose()
         {
