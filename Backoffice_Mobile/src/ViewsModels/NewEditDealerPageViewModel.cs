@@ -455,16 +455,17 @@ namespace Backoffice_Mobile.ViewsModels
                 model.CanControlRegisterUserType = (short)ERegisterUserType.Dealer;
                 model.Policies = CheckPolicy(CanControlDealerScriptPolicyVM.TreeNodes, CanControlDealerGenericPolicyVM.TreeNodes);
             }
-            // A null result from CheckPolicy makes the method inject the NO_PRIV nodes and retry.
-            // The retry always uses the client trees, even when the dealer branch produced the
-            // null.
+            // A null result from CheckPolicy makes the method inject the NO_PRIV nodes and retry
+            // on the trees of the branch that produced the null.
             if (model.Policies == null)
             {
                 // In addition of parent and child policies.
                 // Check Policies With NoPriv.
                 AddNoPrivNodes();
 
-                model.Policies = CheckPolicy(CanControlClientScriptPolicyVM.TreeNodes, CanControlClientGenericPolicyVM.TreeNodes);
+                model.Policies = model.CanControlRegisterUserType == (short)ERegisterUserType.Dealer
+                    ? CheckPolicy(CanControlDealerScriptPolicyVM.TreeNodes, CanControlDealerGenericPolicyVM.TreeNodes)
+                    : CheckPolicy(CanControlClientScriptPolicyVM.TreeNodes, CanControlClientGenericPolicyVM.TreeNodes);
             }
 
             // Robo, copier and agent groups are sent only when the signed-in user is a Manager.
