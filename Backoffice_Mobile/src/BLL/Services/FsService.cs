@@ -69,7 +69,7 @@ namespace Backoffice_Mobile.BLL.Services
         /// empty bag marked Success; on failure it passes the server error code and message on.
         /// </summary>
         public async Task<MultiRows<FinancialStandingsHistoryHistoryResult>>
-            GetFinancialStandingsHistory(long userId, DateTime fromDate, DateTime toDate)
+            GetFinancialStandingsHistoryReportAsync(long userId, DateTime fromDate, DateTime toDate)
         {
             RawApiResponse response = await PostContent(_url, new
             {
